@@ -1,0 +1,16 @@
+namespace Com.Google.Android.Gms.Games.Stats
+{
+	/// <summary>
+	/// C# binding of the Android games Stats interface, which loads player stats asynchronously.
+	/// </summary>
+	public interface Stats
+	{
+		Com.Google.Android.Gms.Common.Api.PendingResult<Stats_LoadPlayerStatsResultObject> loadPlayerStats(Com.Google.Android.Gms.Common.Api.GoogleApiClient arg_GoogleApiClient_1, bool arg_bool_2);
+	}
+	
+	public interface Stats_LoadPlayerStatsResult : Com.Google.Android.Gms.Common.Api.Result
+	{
+		PlayerStats getPlayerStats();
+	}
+    
+}

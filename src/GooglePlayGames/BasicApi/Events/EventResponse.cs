@@ -1,0 +1,23 @@
+using System;
+using System.Collections.Generic;
+
+namespace GooglePlayGames.BasicApi.Events
+{
+	public interface IEventsClient
+	{
+		void FetchAllEvents(DataSource source, Action<ResponseStatus, List<IEvent>> callback);
+
+		void FetchEvent(DataSource source, string eventId, Action<ResponseStatus, IEvent> callback);
+
+		/// <summary>
+		/// Steps are unsigned, so an event count can only go up.
+		/// </summary>
+		void IncrementEvent(string eventId, uint stepsToIncrement);
+	}
+
+	public enum EventVisibility
+	{
+		Hidden = 1,
+		Revealed
+	}
+}

@@ -1,0 +1,34 @@
+using UnityEngine;
+
+public enum RubikColorItCubeSide {
+    RubikColorItCubeFront,
+    RubikColorItCubeBack,
+    RubikColorItCubeLeft,
+    RubikColorItCubeRight,
+    RubikColorItCubeTop,
+    RubikColorItCubeBottom
+}
+
+public enum RubikCubeColors {
+    RubikGreen,
+    RubikRed,
+    RubikYellow,
+    RubikOrange,
+    RubikBlue,
+    RubikWhite,
+    /// <summary>
+    /// RubikInvalid sits before RubikPurple, so inserting members above it shifts RubikPurple's
+    /// number.
+    /// </summary>
+    RubikInvalid,
+    RubikPurple
+}
+
+public enum RubikCubeOrientations {
+    RubikTop,
+    RubikBottom,
+    RubikLeft,
+    RubikRight,
+    RubikFront,
+    RubikBack
+}

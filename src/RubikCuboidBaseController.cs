@@ -1,0 +1,85 @@
+using System.Collections.Generic; using System.Linq;
+using UnityEngine;
+
+public abstract class RubikCuboidBaseController : RubikControllerBase {
+	protected override Vector3 GetRotationAxisForGroup(int grpNum) {
+		int axCornerNum = grpNum / GetDimensionX();
+		int nRot = GetNumPlanesOfRotation();
+		if (nRot != 3) axCornerNum += 1; // no left axis
+		Vector3 rotAx = parentTransform.forward;
+		if (axCornerNum == Y_AXIS)
+			rotAx = parentTransform.up;
+		else if (axCornerNum == X_AXIS)
+			rotAx = parentTransform.right;
+		else
+			rotAx = parentTransform.forward;
+		return(rotAx);
+	}	
+
+	protected override int GetRotationAxisIndexForGroup(int grpNum) {
+		int axCornerNum = grpNum / GetDimensionX();
+		int nRot = GetNumPlanesOfRotation();
+		if (nRot != 3) axCornerNum += 1; // no left axis
+
+		return(axCornerNum);
+	}
+
+	protected override int GetNumRotationsInRotation(float rotationAngle) {
+		return((int)(rotationAngle/90));
+	}
+
+	protected override int GetNumRotationsInEachPlane() { return(GetDimensionX()); }
+	protected override void UpdateInfoOnRotation(int grpNum, bool ccw) {
+		int[] rGrp = rotationGroups[grpNum];
+		int rGrpLen = rGrp.GetLength(0);
+		int dim = GetDimension();
+
+		for (int numTileStart = dim * 4 - 4, numTileEnd = 0; 
+			numTileEnd+numTileStart <= rGrpLen && dim > 1;
+			numTileEnd = numTileStart, dim -= 2, numTileStart = dim*4 - 4) {
+			for (int i = 0; i < dim-1; ++i) {
+				int stepSize = dim - 1;
+				RubikCubeDynamicInfo c0 = rubikCubeDynamicInfo[rGrp[numTileEnd+i]]; 
+				RubikCubeDynamicInfo c1 = rubikCubeDynamicInfo[rGrp[numTileEnd+i+stepSize]];
+				RubikCubeDynamicInfo c2 = rubikCubeDynamicInfo[rGrp[numTileEnd+i+2*stepSize]];
+				RubikCubeDynamicInfo c3 = rubikCubeDynamicInfo[rGrp[numTileEnd+i+3*stepSize]];
+
+				if (ccw) {
+					rubikCubeDynamicInfo[rGrp[numTileEnd+i]] = c1;
+					rubikCubeDynamicInfo[rGrp[numTileEnd+i+stepSize]] = c2;
+					rubikCubeDynamicInfo[rGrp[numTileEnd+i+2*stepSize]] = c3;
+					rubikCubeDynamicInfo[rGrp[numTileEnd+i+3*stepSize]] = c0;
+				}
+				else {
+					rubikCubeDynamicInfo[rGrp[numTileEnd+i]] = c3;
+					rubikCubeDynamicInfo[rGrp[numTileEnd+i+stepSize]] = c0;
+					rubikCubeDynamicInfo[rGrp[numTileEnd+i+2*stepSize]] = c1;
+					rubikCubeDynamicInfo[rGrp[numTileEnd+i+3*stepSize]] = c2;
+				}
+			}
+		}
+
+	}
+	
+	protected override void UpdateCubeDetailsAfterRotation(int grpNum, int numRots, int grpLen, int axis, bool ccw) {
+		int[] rGrp = rotationGroups[grpNum];
+
+		for (int r = 0; r < numRots; ++r) {
+			for (int i = 0; i < grpLen; ++i) {
+				RubikCubeIdentifier identifier = rubikCubeDynamicInfo[rGrp[i]].rubikIdentifier;
+				if (ccw)
+				{
+					if (axis == Y_AXIS) identifier.RotateYCCW();
+					else if (axis == X_AXIS) identifier.RotateXCCW();
+					else if (axis == Z_AXIS) identifier.RotateZCCW();
+				}
+				else {
+					if (axis == Y_AXIS) identifier.RotateYCW();
+					else if (axis == X_AXIS) identifier.RotateXCW();
+					else if (axis == Z_AXIS) identifier.RotateZCW();
+				}
+			}
+		}
+	}
+
+}
