@@ -21,6 +21,8 @@ public enum RubikCubeColors {
     /// number.
     /// </summary>
     RubikInvalid,
+    /// <summary>The colour of a face nobody has coloured: RubikInvalid's value, so RubikPurple keeps its number.</summary>
+    RubikCubeDefault = RubikInvalid,
     RubikPurple
 }
 

@@ -2,6 +2,11 @@ using System.Collections.Generic; using System.Linq;
 using UnityEngine;
 
 public abstract class RubikCuboidBaseController : RubikControllerBase {
+	// Axis indices of the rotation groups: Y layers first, then X, then Z.
+	protected const int Y_AXIS = 0;
+	protected const int X_AXIS = 1;
+	protected const int Z_AXIS = 2;
+
 	protected override Vector3 GetRotationAxisForGroup(int grpNum) {
 		int axCornerNum = grpNum / GetDimensionX();
 		int nRot = GetNumPlanesOfRotation();

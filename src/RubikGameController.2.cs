@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
-using Stores;
 using UnityEngine.UI;
 using SmartLocalization;
 using GoogleMobileAds.Api;

@@ -1253,7 +1253,7 @@ public class RubikGamePlayController : MonoBehaviour , IGameCenterInterface , IR
 	}
 	
 	public bool IsOverlayPanelDisplayed() {
-		return uiController.IsOverLayPanelDisplayed();
+		return uiController.IsOverlayPanelShown();
 	}
 	
 	public void RubikFridrichDisplayAlgoList(int fridrichId) {

@@ -1,0 +1,5 @@
+[System.Serializable]
+public class RubikCustomAlgorithm {
+    public string algorithm;
+    public string desc;
+}
