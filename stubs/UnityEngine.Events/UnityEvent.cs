@@ -1,28 +1,5 @@
-// Stand-in for UnityEngine.Events: a UnityEvent is a plain list of listeners called in order.
-using System.Collections.Generic;
-
+// Stand-in for UnityEngine.Events: the scripts import the namespace but call nothing in it.
 namespace UnityEngine.Events {
-    public delegate void UnityAction();
-
     public class UnityEvent {
-        private readonly List<UnityAction> listeners = new List<UnityAction>();
-
-        public void AddListener(UnityAction call) {
-            listeners.Add(call);
-        }
-
-        public void RemoveListener(UnityAction call) {
-            listeners.Remove(call);
-        }
-
-        public void RemoveAllListeners() {
-            listeners.Clear();
-        }
-
-        public void Invoke() {
-            foreach (UnityAction call in listeners.ToArray()) {
-                call();
-            }
-        }
     }
 }

@@ -1,16 +1,5 @@
-// Stand-in for UnityEngine.SceneManagement: the active scene and scene loading, through Application's level calls.
+// Stand-in for UnityEngine.SceneManagement: the scripts import the namespace but call nothing in it (they load levels through Application).
 namespace UnityEngine.SceneManagement {
-    public struct Scene {
-        public int buildIndex { get; internal set; }
-    }
-
     public static class SceneManager {
-        public static Scene GetActiveScene() {
-            return new Scene { buildIndex = Application.loadedLevel };
-        }
-
-        public static void LoadScene(int sceneBuildIndex) {
-            Application.LoadLevel(sceneBuildIndex);
-        }
     }
 }

@@ -1,34 +1,18 @@
 // Stand-in for Unity UI (uGUI): plain data holders, nothing is drawn.
-using UnityEngine.Events;
-
 namespace UnityEngine.UI {
     public abstract class Graphic : MonoBehaviour {
         public Color color = Color.white;
     }
 
-    public abstract class MaskableGraphic : Graphic {
-    }
-
-    public class Text : MaskableGraphic {
+    public class Text : Graphic {
         public string text = "";
     }
 
-    public class Image : MaskableGraphic {
+    public class Image : Graphic {
         public Sprite sprite;
     }
 
-    public class Selectable : MonoBehaviour {
-        public bool interactable = true;
-    }
-
-    public class Button : Selectable {
-        public class ButtonClickedEvent : UnityEvent {
-        }
-
-        public ButtonClickedEvent onClick = new ButtonClickedEvent();
-    }
-
-    public class InputField : Selectable {
+    public class InputField : MonoBehaviour {
         public string text = "";
         private Graphic placeholderGraphic;
 
