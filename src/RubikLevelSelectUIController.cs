@@ -10,7 +10,7 @@ public class RubikLevelSelectUIController : MonoBehaviour {
     public Text menuTitleText;
     public Color menuTextColor = new Color(1f, 1f, 1f, 1f);
     public Image rubikMenuImage;
-    public Sprite[] rubikMenuImages;
+    public Sprite[] rubikMenuImages = new Sprite[0];
 
     public GameObject adContainerPanel;
     public GameObject levelListDisableBannerPanel;

@@ -59,6 +59,14 @@ public class RubikLevelsGenerator : MonoBehaviour {
         }
     }
 
+    /// <summary>Back on the main menu, the rows show the best times recorded meanwhile.</summary>
+    void OnEnable() {
+        RubikGameController gameController = RubikGameController.GetInstance();
+        if (gameController != null) {
+            gameController.RequestRefreshLevelInfo();
+        }
+    }
+
     /// <summary>Shows the best time and moves on the free play row, the level that records them.</summary>
     public void SetUserInfo(RubikUserLevelInfo[] userLevelInfo) {
         for (int i = 0; i < levelInfos.GetLength(0); i++) {

@@ -25,7 +25,8 @@ public static class Program {
 ///                                    active object that has it (the argument, the rest of the line, is
 ///                                    converted to the method's parameter type), then runs a frame
 ///   type &lt;object&gt; &lt;text&gt;              the keyboard: sets the text of the named active InputField or Text
-///   drag &lt;x1&gt; &lt;y1&gt; &lt;x2&gt; &lt;y2&gt;           one finger down, moved over 10 frames, lifted; then half a second
+///   drag &lt;x1&gt; &lt;y1&gt; &lt;x2&gt; &lt;y2&gt;           one finger down, moved over 10 frames, lifted; then 0.75 s, so that
+///                                    a layer turn it starts has ended (drag x y x y taps the screen)
 ///   pinch &lt;in|out&gt;                   two fingers closing (zoom out) or spreading (zoom in) at the centre
 ///   key &lt;KeyCode&gt;                    a key held for one frame (Escape is the phone's back key)
 ///   wait &lt;seconds&gt;                   frames for that much game time
@@ -48,6 +49,14 @@ public static class Commands {
         if (w.Length == 0 || w[0].StartsWith("#")) {
             return;
         }
+        try {
+            Run(w, line);
+        } catch (Exception e) when (e is FormatException || e is ArgumentException || e is InvalidCastException || e is OverflowException) {
+            Console.WriteLine("error: bad argument in " + line.Trim());
+        }
+    }
+
+    static void Run(string[] w, string line) {
         switch (w[0]) {
             case "tap":
                 if (w.Length < 3) { Console.WriteLine("error: tap <object> <method> [argument]"); return; }
@@ -104,8 +113,13 @@ public static class Commands {
     }
 
     public static void Tap(string objectName, string methodName, string argument = null) {
-        foreach (GameObject g in Active(objectName)) {
-            foreach (MonoBehaviour c in g.GetComponents<MonoBehaviour>()) {
+        GameObject[] found = Active(objectName);
+        if (found.Length == 0) {
+            Console.WriteLine("error: no active object " + objectName);
+            return;
+        }
+        foreach (GameObject g in found) {
+            foreach (MonoBehaviour c in g.GetComponentsInChildren<MonoBehaviour>(true).Where(x => x.gameObject == g)) {
                 MethodInfo m = c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
                     .Where(x => x.Name == methodName && Fits(x, argument != null))
                     .OrderBy(x => x.GetParameters().Length).FirstOrDefault();
@@ -123,7 +137,7 @@ public static class Commands {
                 return;
             }
         }
-        Console.WriteLine("error: no active " + objectName + " with " + methodName);
+        Console.WriteLine("error: " + objectName + " has no public method " + methodName + (argument != null ? " taking an argument" : ""));
     }
 
     static bool Fits(MethodInfo m, bool hasArgument) {
@@ -156,7 +170,7 @@ public static class Commands {
             Engine.Frame();
         }
         Engine.TouchUp(0);
-        Engine.RunSeconds(0.5f);
+        Engine.RunSeconds(0.75f);
     }
 
     /// <summary>Two fingers 300 pixels apart at the centre close to 100 or spread to 500.</summary>

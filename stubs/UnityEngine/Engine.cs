@@ -336,9 +336,17 @@ namespace UnityEngine {
                     IList n = (IList)Activator.CreateInstance(v.GetType());
                     foreach (object x in l) n.Add(Remap(x, map));
                     return n;
+                case object p when p.GetType().IsClass && p.GetType().IsSerializable && p.GetType().Assembly != typeof(object).Assembly:
+                    // As Unity serialises them, plain [Serializable] classes are copied by value.
+                    object c = MemberwiseCloneMethod.Invoke(p, null);
+                    foreach (FieldInfo f in p.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                        f.SetValue(c, Remap(f.GetValue(p), map));
+                    return c;
                 default:
                     return v;
             }
         }
+
+        static readonly MethodInfo MemberwiseCloneMethod = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
     }
 }
