@@ -34,6 +34,14 @@ public static class Scenes {
         version.AddComponent<Text>();
         version.AddComponent<RubikAppVersion>();
         CountryRows(ui.countryListPanel);
+        foreach ((GameObject panel, string label) in new[] {
+            (ui.adContainerPanel, "Ad banner"), (ui.levelListDisableBannerPanel, "Remove banner"), (ui.goPremiumButton, "Go Premium"),
+            (ui.iapPurchaseFailedPanel, "Retry"), (ui.watchAdsErrorPanel, "No ad available"), (ui.confirmClearPanel, "Clear all stats?"),
+            (ui.optimizingPanel, "Optimizing..."), (ui.countryListPanel, "Choose your country"), (ui.creditsPanel, "Credits"),
+            (ui.whatIsRubikPanel, "What is a Rubik's cube?"), (ui.chooseNetworkPanel, "Share with"), (ui.driftingInfoPanel, "Try Drifting"),
+            (ui.languagePanel, "Language"), (ui.autoLanguagePanel, "Use English") }) {
+            panel.AddComponent<Text>().text = label;
+        }
 
         game.uiController = ui;
         game.levelSelectionCanvas = canvas;
