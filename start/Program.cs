@@ -1,5 +1,6 @@
 // The start program: loads the main menu, then runs one command a line, from standard input or from
-// the file given as first argument, until the input ends. Standard output is the screen.
+// the file given as first argument, until the input ends; then quits, as the player does (OnDestroy saves).
+// Standard output is the screen.
 using System;
 using System.Globalization;
 using System.IO;
@@ -16,6 +17,7 @@ public static class Program {
         while ((line = input.ReadLine()) != null) {
             Commands.Run(line);
         }
+        Engine.Quit();
     }
 }
 

@@ -212,6 +212,10 @@ public static class Scenes {
         customUI.addCustomController.customUIController = customUI;
         Fill(customUI.addCustomController, add.transform);
         Fill(customUI, panel.transform);
+        foreach (string button in new[] { "Previous", "Next" }) {
+            Child(button + "Button", customUI.nextPreviousPanel).AddComponent<Text>().text = button;
+        }
+        customUI.categoryNameText.transform.SetParent(customUI.algorithmsLayout.transform, false);
         return panel;
     }
 
@@ -270,14 +274,15 @@ public static class Scenes {
         GameObject camera = Root("Main Camera");
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
-        camera.transform.position = new Vector3(0f, 0f, -40f);
+        // the rings fill the 1160-pixel swipe area, the line where they cross on its middle (y 580)
+        camera.transform.position = new Vector3(0f, 1.77f, -32.6f);
         GameObject root = Root("RHGameController");
         RHGameController rings = root.AddComponent<RHGameController>();
         rings.redSpherePrefab = Prefab(Root("RedSphere"), typeof(MeshRenderer));
         rings.blueSpherePrefab = Prefab(Root("BlueSphere"), typeof(MeshRenderer));
         rings.yellowSpherePrefab = Prefab(Root("YellowSphere"), typeof(MeshRenderer));
         rings.whiteSpherePrefab = Prefab(Root("WhiteSphere"), typeof(MeshRenderer));
-        // the centres are 10 * sqrt(2) apart: the picture is centred between them
+        // the centres are 10 * sqrt(2) apart, the crossing line at y 0
         rings.bottomSphereCenter = Child("BottomSphereCenter", root).transform;
         rings.bottomSphereCenter.position = new Vector3(0f, -5f * Mathf.Sqrt(2f), 0f);
         camera.SetActive(true);

@@ -89,6 +89,13 @@ namespace UnityEngine {
         }
         public static void PressKey(KeyCode key) { Input.Press(key); }
 
+        /// <summary>What quitting the player does: every object is destroyed, with OnDisable and OnDestroy.</summary>
+        public static void Quit() {
+            FlushDestroy();
+            foreach (GameObject g in objects.ToArray())
+                if (!g.destroyed && g.tr.parentTr == null) DestroyNow(g, true);
+        }
+
         public static void SendApplicationPause(bool paused) {
             foreach (MonoBehaviour mb in Behaviours())
                 if (mb.go.activeInHierarchy) Send(mb, "OnApplicationPause", paused);
