@@ -112,6 +112,7 @@ public static class Scenes {
         ui.rubik2DHelpPanel = Help2DPanel(canvas, help2D);
         ui.rubikCustomAlgoPanel = CustomAlgorithmPanel(canvas);
         Fill(ui, canvas.transform, "gamePlayPanel", "adContainerPanel");
+        ui.flashScreenPanel.AddComponent<Text>().text = "(white flash)";
         foreach (RubikCubeColors c in Enum.GetValues(typeof(RubikCubeColors)).Cast<RubikCubeColors>().Distinct()) {
             if (c != RubikCubeColors.RubikInvalid) {
                 Child("Color" + Name(c), ui.colorItPanel).AddComponent<RubikCubeColorButton>().rubikColor = c;
@@ -244,6 +245,10 @@ public static class Scenes {
         controller.uiController = ui;
         ui.controller = controller;
         Fill(ui, uiObject.transform, "rubikAdContainerPanel");
+        ui.getCPPanel.AddComponent<Text>().text = "Check point id:";
+        ui.checkPointField.transform.SetParent(ui.getCPPanel.transform, false);
+        ui.renameCheckPointPanel.AddComponent<Text>().text = "New name:";
+        ui.cpNameTextField.transform.SetParent(ui.renameCheckPointPanel.transform, false);
         list.uiController = ui;
         list.levelRowPrefab = RowPrefab("CheckPointRow");
         list.levelContainer = Child("levelContainer", listObject);
