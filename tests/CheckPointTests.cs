@@ -1,4 +1,4 @@
-// Check points: save, list, rename, delete, load, and get one by id from a loopback check point server.
+// Check points: save, list, rename, delete, load, and get one by id from a loopback server.
 using System;
 using System.IO;
 using System.Linq;
@@ -9,7 +9,8 @@ using UnityEngine;
 using Xunit;
 
 public class CheckPointTests {
-    static string Data(params string[] parts) => Path.Combine(new[] { Game.DataPath }.Concat(parts).ToArray());
+    static string D(params string[] parts) => Path.Combine(new[] { Game.DataPath }.Concat(parts).ToArray());
+    static object Read(string path) => RubikCubeUtility.ReadDataFromFile(path);
 
     /// <summary>Free play, one layer turned, then "Check point" from the game menu.</summary>
     static void SaveFromFreePlay() {
@@ -18,9 +19,10 @@ public class CheckPointTests {
     }
 
     /// <summary>Every slot's cubie, its rotation and its stickers.</summary>
-    static string Stickers(RubikCubeState s) => string.Join(" ", s.cubeMapping.Select((m, i) =>
-        m + "@" + Mathf.RoundToInt(s.cubeRotations[i].x) + "," + Mathf.RoundToInt(s.cubeRotations[i].y) + "," + Mathf.RoundToInt(s.cubeRotations[i].z) + "=" +
+    static string Stickers(RubikCubeState s) => string.Join(" ", s.cubeMapping.Select((m, i) => m + "@" + Round(s.cubeRotations[i]) + "=" +
         string.Join("", s.rubikCubeDetails[i].Select(d => d.color + "/" + d.orientation))));
+
+    static string Round(RubikRotations r) => Mathf.RoundToInt(r.x) + "," + Mathf.RoundToInt(r.y) + "," + Mathf.RoundToInt(r.z);
 
     static string CubeNow() => Stickers(new RubikCubeState(Game.Get<RubikControllerBase>().GetRubikCube(), 0, 0, 0));
 
@@ -33,9 +35,8 @@ public class CheckPointTests {
         Assert.Equal("", Game.Run("tap RubikGamePlayController CheckPointRubikCube", "screen")); // the picture is taken without the UI
         Assert.Contains("flashScreenPanel: (white flash)", Game.Run("wait 0.03", "screen"));
         Assert.DoesNotContain("flash", Game.Run("wait 1", "screen"));
-        Assert.IsType<RubikCubeState>(RubikCubeUtility.ReadDataFromFile(Data("RubikCubeStates", "FreePlay0.dat")));
-        Assert.Equal("FreePlay0", ((RubikCubeUserCheckPoint)RubikCubeUtility.ReadDataFromFile(Data("RubikCheckPoints", "0FreePlay0.dat"))).checkPointName);
-        Texture2D png = RubikCubeUtility.GetTexture2DFromFile(Data("RubikStateScreenShot", "0FreePlay0.png"));
+        Assert.Equal("FreePlay0", ((RubikCubeUserCheckPoint)Read(D("RubikCheckPoints", "0FreePlay0.dat"))).checkPointName);
+        Texture2D png = RubikCubeUtility.GetTexture2DFromFile(D("RubikStateScreenShot", "0FreePlay0.png"));
         Assert.Equal((160, 160), (png.width, png.height)); // a quarter of the 1280 high screen, halved
     }
 
@@ -49,8 +50,7 @@ public class CheckPointTests {
         SaveFromFreePlay();
         Game.Run("key Escape", "wait 1", "tap CheckPointsLevel RowSelected");
         Assert.Equal(2, Application.loadedLevel);
-        string screen = Game.Screen();
-        Assert.DoesNotContain("No check points", screen);
+        Assert.DoesNotContain("No check points", Game.Screen());
         foreach (string n in new[] { "FreePlay0", "FreePlay1" }) {
             RubikRowController row = GameObject.Find("CheckPoint_" + n).GetComponent<RubikRowController>();
             Assert.Equal(n, row.levelNameText.text);
@@ -82,12 +82,11 @@ public class CheckPointTests {
         Game.Run("tap RubikGamePlayController MainMenuPressed", "tap RubikGamePlayController CheckPointRubikCube", "wait 1");
         Game.Run("key Escape", "wait 1", "tap CheckPointsLevel RowSelected");
         Assert.DoesNotContain("No check points", Game.Run("tap CheckPoint_FreePlay0 DeleteTapped", "screen"));
-        Assert.False(File.Exists(Data("RubikCubeStates", "FreePlay0.dat")));
-        Assert.False(File.Exists(Data("RubikCheckPoints", "0FreePlay0.dat")));
-        Assert.False(File.Exists(Data("RubikStateScreenShot", "0FreePlay0.png")));
+        Assert.False(new[] { D("RubikCubeStates", "FreePlay0.dat"), D("RubikCheckPoints", "0FreePlay0.dat"),
+                             D("RubikStateScreenShot", "0FreePlay0.png") }.Any(File.Exists));
         Assert.Null(GameObject.Find("CheckPoint_FreePlay0"));
         Assert.Contains("No check points", Game.Run("tap CheckPoint_FreePlay1 DeleteTapped", "screen"));
-        Assert.Empty(Directory.GetFiles(Data("RubikCheckPoints")));
+        Assert.Empty(Directory.GetFiles(D("RubikCheckPoints")));
     }
 
     [Fact]
@@ -95,7 +94,8 @@ public class CheckPointTests {
         Game.Begin();
         SaveFromFreePlay();
         string status = Line(Game.Screen(), "statusText");
-        string saved = Stickers((RubikCubeState)RubikCubeUtility.ReadDataFromFile(Data("RubikCubeStates", "FreePlay0.dat")));
+        Assert.NotNull(status);
+        string saved = Stickers((RubikCubeState)Read(D("RubikCubeStates", "FreePlay0.dat")));
         Assert.Equal(saved, CubeNow());
         Game.Run("drag 200 500 200 800");
         string freePlay = CubeNow();
@@ -121,14 +121,17 @@ public class CheckPointTests {
         string root = Path.Combine(Path.GetTempPath(), "cpserver-" + Guid.NewGuid().ToString("N"));
         foreach (string id in new[] { "42", "43" }) {
             Directory.CreateDirectory(Path.Combine(root, id));
-            File.Copy(Data("RubikCubeStates", "FreePlay0.dat"), Path.Combine(root, id, "state.dat"));
-            File.Copy(Data("Rubik3DCustomColors", "FreePlay0.dat"), Path.Combine(root, id, "colors.dat"));
-            File.Copy(Data("RubikStateScreenShot", "0FreePlay0.png"), Path.Combine(root, id, "screenshot.png"));
+            File.Copy(D("RubikCubeStates", "FreePlay0.dat"), Path.Combine(root, id, "state.dat"));
+            File.Copy(D("Rubik3DCustomColors", "FreePlay0.dat"), Path.Combine(root, id, "colors.dat"));
+            File.Copy(D("RubikStateScreenShot", "0FreePlay0.png"), Path.Combine(root, id, "screenshot.png"));
         }
-        File.Copy(Data("RubikCheckPoints", "0FreePlay0.dat"), Path.Combine(root, "42", "checkpoint.dat"));
+        File.Copy(D("RubikCheckPoints", "0FreePlay0.dat"), Path.Combine(root, "42", "checkpoint.dat"));
         Directory.CreateDirectory(Path.Combine(root, "7")); // an id with no files
 
-        int port = FreePort();
+        TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+        free.Start();
+        int port = ((IPEndPoint)free.LocalEndpoint).Port;
+        free.Stop();
         HttpListener server = new HttpListener();
         server.Prefixes.Add("http://127.0.0.1:" + port + "/");
         server.Start();
@@ -138,10 +141,9 @@ public class CheckPointTests {
             Game.Begin();
             Game.Run("tap CheckPointsLevel RowSelected");
             Assert.Contains("getCPPanel: Check point id:", Game.Run("tap RubikCheckPointController GetCheckPointTapped", "screen"));
-            string screen = Game.Run("type checkPointField 7", "tap RubikCheckPointUIController GetCheckPointTapped", "wait 0.5", "screen");
-            Assert.Contains("No check points", screen);
+            Assert.Contains("No check points", Game.Run("type checkPointField 7", "tap RubikCheckPointUIController GetCheckPointTapped", "wait 0.5", "screen"));
             Assert.Equal(2, Application.loadedLevel);
-            Assert.Empty(Directory.GetFiles(Data("RubikCheckPoints")));
+            Assert.Empty(Directory.GetFiles(D("RubikCheckPoints")));
 
             Game.Run("type checkPointField 43", "tap RubikCheckPointUIController GetCheckPointTapped", "wait 0.5");
             Assert.Equal("43", GameObject.Find("CheckPoint_FreePlay0_43").GetComponent<RubikRowController>().levelNameText.text);
@@ -155,29 +157,17 @@ public class CheckPointTests {
         } finally {
             Environment.SetEnvironmentVariable("RUBIK_CHECKPOINT_SERVER", null);
             server.Close();
+            Directory.Delete(root, true);
         }
     }
 
-    static int FreePort() {
-        TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        int port = ((IPEndPoint)l.LocalEndpoint).Port;
-        l.Stop();
-        return port;
-    }
-
-    /// <summary>A static file server over root, as python3 -m http.server is.</summary>
+    /// <summary>A static file server over root, like python3 -m http.server.</summary>
     static void Serve(HttpListener server, string root) {
         while (server.IsListening) {
             HttpListenerContext c;
             try { c = server.GetContext(); } catch (Exception) { return; }
-            string file = Path.Combine(root, Uri.UnescapeDataString(c.Request.Url.AbsolutePath).TrimStart('/'));
-            if (File.Exists(file)) {
-                byte[] b = File.ReadAllBytes(file);
-                c.Response.OutputStream.Write(b, 0, b.Length);
-            } else {
-                c.Response.StatusCode = 404;
-            }
+            string file = Path.Combine(root, c.Request.Url.AbsolutePath.TrimStart('/'));
+            if (File.Exists(file)) c.Response.OutputStream.Write(File.ReadAllBytes(file)); else c.Response.StatusCode = 404;
             c.Response.Close();
         }
     }
