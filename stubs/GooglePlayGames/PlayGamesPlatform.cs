@@ -9,8 +9,8 @@ namespace GooglePlayGames {
     /// each board's scores, best (lowest) first.
     /// </summary>
     public class PlayGamesPlatform {
-        /// <summary>Set by a test: sign-in fails.</summary>
-        public static bool RefuseSignIn = false;
+        /// <summary>Set by a test, or by the setting RUBIK_GOOGLE_PLAY_OFFLINE=1 for the start program: sign-in fails.</summary>
+        public static bool RefuseSignIn = Environment.GetEnvironmentVariable("RUBIK_GOOGLE_PLAY_OFFLINE") == "1";
 
         static PlayGamesPlatform instance;
         bool authenticated = false;
