@@ -1058,7 +1058,7 @@ public class RubikGamePlayController : MonoBehaviour , IGameCenterInterface , IR
 		int elevenMillionSeconds = 10000;
 		elevenMillionSeconds = 1000;
 		
-		for (int i = 0; i < 6; ++i) {
+		for (int i = 0; i < 10; ++i) {
 			RubikFastestTimes fastestTimeSheet = rController.GetFastestTimesForCube(i);
 			float fastestTime = fastestTimeSheet.GetFastestTime();
 			if (fastestTime == -1) {

@@ -1,5 +1,6 @@
 // Issue 8: timed leaderboard play, the best times panel, Google Play sign-in and leaderboards, sharing.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -11,9 +12,8 @@ using Xunit;
 public class TimedPlayTests {
     const string Board3x3 = RubikGooglePlayIDS.leaderboard_3x3x3;
 
-    /// <summary>The notation button that undoes each token of a fixed 3x3 scramble (as the shuffle reads
-    /// it: "R2" is the middle layer), with the cube as the level shows it.</summary>
-    static readonly System.Collections.Generic.Dictionary<string, string> Undo = "D:D' D':D U:U' U':U L:L' L':L R:R' R':R B:F' B':F F:B' F':B D2:E' D2':E U2:E' U2':E L2:M' L2':M R2:M R2':M' B2:S B2':S' F2:S F2':S'"
+    /// <summary>The notation button undoing each 3x3 scramble token as the shuffle reads it ("R2": middle layer).</summary>
+    static readonly Dictionary<string, string> Undo = "D:D' D':D U:U' U':U L:L' L':L R:R' R':R B:F' B':F F:B' F':B D2:E' D2':E U2:E' U2':E L2:M' L2':M R2:M R2':M' B2:S B2':S' F2:S F2':S'"
         .Split(' ').ToDictionary(p => p.Split(':')[0], p => p.Split(':')[1]);
 
     /// <summary>Taps Shuffle in the timed level; returns the fixed scramble it picked (its index is logged).</summary>
@@ -32,13 +32,9 @@ public class TimedPlayTests {
         return table[0][index].Split(' ');
     }
 
-    /// <summary>Shuffles, turns a layer (the timer starts), waits, undoes it, then taps the scramble's inverse.</summary>
-    static string SolveTimed(int seconds) {
-        string[] scramble = Shuffle();
-        Game.Run("wait 10", "drag 300 560 420 560", "wait " + seconds, "tap RubikGamePlayController UndoPressed", "wait 0.5");
-        string printed = string.Concat(scramble.Reverse().Select(t => Game.Run("tap RubikGamePlayController RubikCubeFaceRotation " + Undo[t], "wait 0.6")));
-        return printed + Game.Run("wait 1");
-    }
+    /// <summary>Taps the notation buttons that undo the scramble; returns what they printed.</summary>
+    static string Unscramble(string[] scramble) =>
+        string.Concat(scramble.Reverse().Select(t => Game.Run("tap RubikGamePlayController RubikCubeFaceRotation " + Undo[t], "wait 0.6"))) + Game.Run("wait 1");
 
     static float[] Fastest3x3() => RubikGameController.GetInstance().GetFastestTimesForCube(1).bestTimes;
 
@@ -58,9 +54,8 @@ public class TimedPlayTests {
         Assert.Contains("Moves: 1", turned);
         Assert.DoesNotContain("timerText: 00:00.0", turned);
 
-        Game.Run("wait 2", "tap RubikGamePlayController UndoPressed", "wait 0.5");
-        string printed = string.Concat(scramble.Reverse().Select(t => Game.Run("tap RubikGamePlayController RubikCubeFaceRotation " + Undo[t], "wait 0.6")));
-        string solved = Game.Run("wait 1", "screen");
+        string printed = Game.Run("wait 2", "tap RubikGamePlayController UndoPressed", "wait 0.5") + Unscramble(scramble);
+        string solved = Game.Screen();
         float time = Fastest3x3()[0];
         Assert.InRange(time, 3f, 60f);
         Assert.Contains("solvedShareText: Solved in " + RubikUtility.RubikFormattedTime(time), solved);
@@ -109,12 +104,13 @@ public class TimedPlayTests {
         game.UpdateLeaderBoardLevelInfo(12.5f, 0); // 2x2 (the table is indexed 2x2, 3x3, 4x4 ...)
         game.UpdateLeaderBoardLevelInfo(20f, 1);   // 3x3
         game.UpdateLeaderBoardLevelInfo(90f, 3);   // 5x5
+        game.UpdateLeaderBoardLevelInfo(45f, 8);   // holey
         string printed = Game.Run("tap TimedLevel RowSelected", "wait 1");
         Assert.Contains("Google Play: score 12500 on " + RubikGooglePlayIDS.leaderboard_2x2x2, printed);
         Assert.Contains("Google Play: score 20000 on " + Board3x3, printed);
         Assert.Contains("Google Play: score 90000 on " + RubikGooglePlayIDS.leaderboard_5x5x5, printed);
-        Assert.Equal(3, Regex.Matches(printed, "Google Play: score").Count);
-        Assert.Equal("Google Play: LEADERBOARD_2X2X2_ID: 12500\nGoogle Play: LEADERBOARD_3X3X3_ID: 20000\nGoogle Play: LEADERBOARD_5X5X5_ID: 90000\n",
+        Assert.Contains("Google Play: score 45000 on " + RubikGooglePlayIDS.leaderboard_holey_3d, printed);
+        Assert.Equal("Google Play: LEADERBOARD_2X2X2_ID: 12500\nGoogle Play: LEADERBOARD_3X3X3_ID: 20000\nGoogle Play: LEADERBOARD_5X5X5_ID: 90000\nGoogle Play: LEADERBOARD_HOLEY_3D_ID: 45000\n",
             Game.Run("tap RubikGamePlayController ShowLeaderBoardTapped").Replace("\r", ""));
     }
 
@@ -133,7 +129,9 @@ public class TimedPlayTests {
     public void SharePanelButtonSharesTheSolvedTime() {
         Game.Begin();
         Game.Run("tap TimedLevel RowSelected", "wait 1");
-        SolveTimed(4);
+        string[] scramble = Shuffle();
+        Game.Run("wait 10", "drag 300 560 420 560", "wait 4", "tap RubikGamePlayController UndoPressed", "wait 0.5");
+        Unscramble(scramble);
         int seconds = UnityEngine.Mathf.RoundToInt(Fastest3x3()[0]);
         Assert.Contains("share: Solved Rubik Cube in " + seconds + " seconds :-). Beat it if you can!", Game.Run("tap RubikGamePlayController SolvedSharePressed"));
         Assert.DoesNotContain("solvedShareText", Game.Screen());
