@@ -1,4 +1,4 @@
-// Issue 8: timed leaderboard play, the best times panel, Google Play sign-in and leaderboards, sharing.
+// Issue 8: timed play, best times, Google Play sign-in and leaderboards, sharing.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
