@@ -214,7 +214,8 @@ public class RubikCube3DController : RubikCuboidBaseController
         helpIndex = (int)completeState;
         currentState = completeState;
 
-        numRotationsSinceLastKnownState = 0;
+        // The turn count restarts at a new stage and during shuffles and undo replays.
+        if (isShuffling || completeState > lastKnownState) numRotationsSinceLastKnownState = 0;
         // Returns true only for a stage higher than any reached since the last real shuffle and
         // not reached while shuffling. Only a true result marks the status message as new.
         if (completeState != RubikCompletedState.RubikCubeScrambled &&
@@ -291,7 +292,7 @@ public class RubikCube3DController : RubikCuboidBaseController
         else
         {
             UpdateRubikStatusMessage("Cube is scrambled", false);
-            // Always resets helpIndex and the rotation counter, but never counts as progress
+            // Always resets helpIndex, but never counts as progress
             // because CubeStatusUpdated rejects Scrambled.
             CubeStatusUpdated(RubikCompletedState.RubikCubeScrambled); // special
         }
@@ -742,7 +743,7 @@ public class RubikCube3DController : RubikCuboidBaseController
     /* Handle a new move */
     protected override void UserRotationAdded(RubikRotation rubikRotation)
     {
-      // Counts moves since the last status check; CubeStatusUpdated resets it to zero.
+      // Counts moves since the last stage reached; CubeStatusUpdated resets it to zero.
       numRotationsSinceLastKnownState++;
       rubikRotations.Add(rubikRotation);
     }
@@ -755,15 +756,15 @@ public class RubikCube3DController : RubikCuboidBaseController
       {
         return;
       }
-      // The move counter is not decremented here, so RestorePreviousState may rewind more moves
-      // than are still recorded.
+      if (numRotationsSinceLastKnownState > 0) numRotationsSinceLastKnownState--;
       rubikRotations.RemoveAt(rubikRotations.Count - 1);
     }
 
     /* Restore to previous known state */
     public override void RestorePreviousState()
     {
-      /* Directly shuffle */
+      /* Directly shuffle; a count of 0 would replay every recorded move */
+      if (numRotationsSinceLastKnownState > 0)
       StartShuffle(rubikRotations, true, numRotationsSinceLastKnownState, true);
     }
     
