@@ -16,6 +16,7 @@ public static class Program {
         while ((line = input.ReadLine()) != null) {
             Commands.Run(line);
         }
+        Engine.Quit();     // the input ended: the player closes the app
     }
 }
 

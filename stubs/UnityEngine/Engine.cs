@@ -89,6 +89,14 @@ namespace UnityEngine {
         }
         public static void PressKey(KeyCode key) { Input.Press(key); }
 
+        // The app closes, as Unity quits: OnApplicationQuit to every live behaviour, then every object is destroyed.
+        public static void Quit() {
+            foreach (MonoBehaviour mb in Behaviours())
+                if (mb.go.activeInHierarchy) Send(mb, "OnApplicationQuit");
+            foreach (GameObject g in objects.ToArray())
+                if (!g.destroyed && g.tr.parentTr == null) DestroyNow(g, true);
+        }
+
         public static void SendApplicationPause(bool paused) {
             foreach (MonoBehaviour mb in Behaviours())
                 if (mb.go.activeInHierarchy) Send(mb, "OnApplicationPause", paused);
