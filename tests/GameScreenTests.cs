@@ -152,10 +152,8 @@ public class GameScreenTests {
         }
     }
 
-    [Theory]
-    [InlineData("InAppAdBannerTapped")]
-    [InlineData("InAppAdBannerDismissForeverTapped")]
-    public void InAppBannerAfterSevenEventsOpensCountsAndIsDismissedForever(string action) {
+    [Fact]
+    public void InAppBannerAfterSevenEventsOpensItsLinkAndCounts() {
         Game.Begin();
         Enter();
         for (int i = 0; i < 6; i++) {
@@ -165,21 +163,37 @@ public class GameScreenTests {
         Game.Run(Play + "ResetRubikCubeTapped");
         Assert.True(Shown("inAppAdBannerPanel"));
         bool rateMe = Game.Screen().Contains("inAppAdBannerMessageText: Enjoying Rubik Cube?");
-        string opened = Game.Run(Play + action);
+        string opened = Game.Run(Play + "InAppAdBannerTapped");
         Assert.False(Shown("inAppAdBannerPanel"));
+        Assert.Equal(rateMe ? "open market://details?id=com.norrira.rubik_cube\n" : "open market://details?id=com.dalvaren.android2048blaze\n", opened);
         Engine.Quit();
-        RubikInAppAdInfoContainer info;
         using (FileStream f = File.OpenRead(Path.Combine(Game.DataPath, "inAppAdInfo.dat"))) {
-            info = (RubikInAppAdInfoContainer)new BinaryFormatter().Deserialize(f);
+            RubikInAppAdInfoContainer info = (RubikInAppAdInfoContainer)new BinaryFormatter().Deserialize(f);
+            Assert.True(info.allInAppAdInfo[rateMe ? 1 : 0].numUserInteractions > 0);
         }
-        RubikInAppAdInfo banner = info.allInAppAdInfo[rateMe ? 1 : 0];
-        if (action == "InAppAdBannerTapped") {
-            Assert.Equal(rateMe ? "open market://details?id=com.norrira.rubik_cube\n" : "open market://details?id=com.dalvaren.android2048blaze\n", opened);
-            Assert.True(banner.numUserInteractions > 0);
-        } else {
-            Assert.Equal("", opened);
-            Assert.True(banner.dismissForever);
-            Assert.False(info.allInAppAdInfo[rateMe ? 0 : 1].dismissForever);
+    }
+
+    /// <summary>With ads off (premium), banners keep coming: a dismissed one never shows again, also after a restart.</summary>
+    [Fact]
+    public void DismissedBannerIsNeverShownAgain() {
+        Game.Begin();
+        UnityEngine.Purchasing.UnityPurchasing.TestSetPaid(true);
+        Game.Run("tap RubikGameController GoPremiumTapped", "wait 1");
+        Enter();
+        string dismissed = null;
+        for (int shown = 0; shown < 6; shown++) {
+            if (shown == 3) {
+                Engine.Quit();
+                Game.Restart();
+                Enter();
+            }
+            for (int i = 0; i < 8 && !Shown("inAppAdBannerPanel"); i++) {
+                Game.Run(Play + "ResetRubikCubeTapped");
+            }
+            string message = Game.Screen().Split('\n').First(l => l.StartsWith("inAppAdBannerMessageText"));
+            Assert.NotEqual(dismissed, message);
+            Game.Run(Play + (dismissed == null ? "InAppAdBannerDismissForeverTapped" : "InAppAdBannerTapped"));
+            dismissed ??= message;
         }
     }
 
