@@ -118,6 +118,8 @@ public static class Scenes {
             }
         }
         CountryRows(ui.countrySelectPanel);
+        ui.customIntroPanel.AddComponent<Text>().text = "Pick a colour, tap the faces to colour them, then Done";
+        ui.stopTimerButton.AddComponent<Text>().text = "Stop Timer";
 
         // the cubes RubikGamePlayController selects
         play.rubik2DPrefab = Cuboid<Rubik2DController>("Rubik2D");
