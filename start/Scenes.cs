@@ -120,6 +120,7 @@ public static class Scenes {
         CountryRows(ui.countrySelectPanel);
         ui.customIntroPanel.AddComponent<Text>().text = "Pick a colour, tap the faces to colour them, then Done";
         ui.stopTimerButton.AddComponent<Text>().text = "Stop Timer";
+        ui.stopTimerButton.transform.SetParent(ui.gamePlayPanel.transform, false);
 
         // the cubes RubikGamePlayController selects
         play.rubik2DPrefab = Cuboid<Rubik2DController>("Rubik2D");
