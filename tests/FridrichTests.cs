@@ -136,6 +136,7 @@ public class FridrichTests {
                 int mask = YellowMask(shown, solved);
                 if (level == 1 || level == 3) Assert.Equal(Tutorial(level, i).diagramStatus, mask);
                 if (level == 2 || level == 4) Assert.Equal(0x1FF, mask & 0x1FF);
+                if (level == 2) Assert.Equal(Tutorial(2, i).helpString, Tutorial(4, Tutorial(2, i).imageMapping).helpString);
                 Game.Run("tap RubikGamePlayController NextPressed", "wait 1");
             }
             Game.Run("key Escape", "wait 1", "key Escape", "wait 1");
