@@ -79,7 +79,7 @@ public class ColorItTests {
         Game.Run("tap RubikGamePlayController RubikCubeFaceRotation U", "wait 1");
         Assert.Equal(red, Array.IndexOf(Shown(), RubikCubeColors.RubikRed));
         Assert.False(ui.congratulationsPanel.activeSelf);
-        Assert.DoesNotContain("Completed", Game.Screen());
+        Assert.DoesNotContain("statusText", Game.Screen());
         Game.Run("tap RubikGamePlayController StopTimerPressed");
         string timer = ui.timerText.text;
         Assert.NotEqual("00:00.0", timer);
