@@ -1750,6 +1750,7 @@ public abstract class RubikControllerBase : MonoBehaviour{
 
 	public void RubikSolved()
 	{
+		if (numMoves > 0)
 		gamePlayController.RubikSolved(numMoves);
 		isCubeComplete = true;
 	}

@@ -29,6 +29,7 @@ public static class Program {
 ///                                    a layer turn it starts has ended (drag x y x y taps the screen)
 ///   pinch &lt;in|out&gt;                   two fingers closing (zoom out) or spreading (zoom in) at the centre
 ///   key &lt;KeyCode&gt;                    a key held for one frame (Escape is the phone's back key)
+///   pause                            the app sent to the background (home key) and brought back
 ///   wait &lt;seconds&gt;                   frames for that much game time
 ///   screen                           the text of every active Text, one line each: "name: text"
 ///   screen objects                   every active object with a renderer: name, world position, pixel
@@ -76,6 +77,12 @@ public static class Commands {
             case "key":
                 if (w.Length < 2 || !Enum.TryParse(w[1], true, out KeyCode key)) { Console.WriteLine("error: key <KeyCode>"); return; }
                 Engine.PressKey(key);
+                Step();
+                break;
+            case "pause":
+                Engine.SendApplicationPause(true);
+                Step();
+                Engine.SendApplicationPause(false);
                 Step();
                 break;
             case "wait":
