@@ -20,6 +20,7 @@ public static class Game {
     /// <summary>The program started again on the same data folder.</summary>
     public static void Restart() {
         Engine.Reset();
+        UnityEngine.Random.InitState(1);   // the same shuffles on every run
         UnityEngine.Purchasing.UnityPurchasing.TestSetPaid(false);
         GooglePlayGames.PlayGamesPlatform.TestReset();
         Run("wait 0.1");

@@ -194,6 +194,7 @@ namespace UnityEngine {
     public static class Random {
         static System.Random rng = new System.Random();
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
+        public static void InitState(int seed) { rng = new System.Random(seed); }
     }
 
     public struct Ray {
