@@ -109,11 +109,7 @@ public class ColorItTests {
         Game.Begin();
         ColourTwo();
         Game.Run("tap RubikGamePlayController CustomCubeColorDone", "drag 141 654 355 654");
-        TextWriter old = Console.Error;
-        StringWriter log = new StringWriter();
-        Console.SetError(log);
-        try { Game.Run("key Space"); } finally { Console.SetError(old); }
-        string line = log.ToString().Trim().Split('\n').Last();
+        string line = Game.Log("key Space").Trim().Split('\n').Last();
         Assert.Equal(2, line.Split('|').Length);
         Assert.Equal(Game.Get<RubikControllerBase>().GetRubikCubeColors(), RubikUtility.RubikCubeColorsFromString(line));
         Assert.Null(RubikUtility.RubikCubeColorsFromString(null));

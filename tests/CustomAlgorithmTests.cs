@@ -23,14 +23,6 @@ public class CustomAlgorithmTests {
     static string Shown(string screen, string name) => string.Join("|", screen.Split('\n')
         .Where(l => l.StartsWith(name + ": ")).Select(l => l.Substring(name.Length + 2).TrimEnd('\r')));
 
-    static string Log(Func<string> run) {
-        TextWriter old = Console.Error;
-        StringWriter log = new StringWriter();
-        Console.SetError(log);
-        try { run(); } finally { Console.SetError(old); }
-        return log.ToString();
-    }
-
     [Fact]
     public void CategoryIsAddedRenamedAndDeletedAndEmptyListShowsPanel() {
         Game.Begin();
@@ -104,7 +96,7 @@ public class CustomAlgorithmTests {
     public void UnpaidPlayerGetsOneCategoryAndPremiumIsOffered() {
         Game.Begin();
         Do(Open, AddCategory("A"));
-        string log = Log(() => Do(AddCategory("B"), "wait 0.5"));
+        string log = Game.Log(AddCategory("B").Append("wait 0.5").ToArray());
         Assert.Contains("Purchase failed", log);
         Assert.Equal("A", Shown(Game.Screen(), "algorithmNameLabel"));
         Assert.False(RubikGameController.GetInstance().IsPremiumUser());
@@ -115,7 +107,7 @@ public class CustomAlgorithmTests {
         Game.Begin();
         UnityPurchasing.TestSetPaid(true);
         Do(Open, AddCategory("A"));
-        string log = Log(() => Do(AddCategory("B"), "wait 0.5"));
+        string log = Game.Log(AddCategory("B").Append("wait 0.5").ToArray());
         Assert.Contains("Purchase Success", log);
         Assert.Equal("A|B", Shown(Game.Screen(), "algorithmNameLabel"));
         Assert.True(RubikGameController.GetInstance().IsPremiumUser());

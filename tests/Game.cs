@@ -43,6 +43,19 @@ public static class Game {
         return sw.ToString();
     }
 
+    /// <summary>Runs commands; returns what the game logged (standard error).</summary>
+    public static string Log(params string[] lines) {
+        TextWriter old = Console.Error;
+        StringWriter sw = new StringWriter();
+        Console.SetError(sw);
+        try {
+            Run(lines);
+        } finally {
+            Console.SetError(old);
+        }
+        return sw.ToString();
+    }
+
     public static string Screen() {
         return Run("screen");
     }

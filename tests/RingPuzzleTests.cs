@@ -13,11 +13,7 @@ public class RingPuzzleTests {
 
     static string Open() {
         Game.Begin();
-        TextWriter old = Console.Error;
-        StringWriter log = new StringWriter();
-        Console.SetError(log);
-        try { Game.Run("tap RubikGameController DevilRingsPressed", "wait 1"); } finally { Console.SetError(old); }
-        return log.ToString();
+        return Game.Log("tap RubikGameController DevilRingsPressed", "wait 1");
     }
 
     /// <summary>Each drawn sphere: its colour and world x, y, in the order they were made.</summary>

@@ -18,15 +18,8 @@ public class TimedPlayTests {
 
     /// <summary>Taps Shuffle in the timed level; returns the fixed scramble it picked (its index is logged).</summary>
     static string[] Shuffle() {
-        TextWriter old = Console.Error;
-        StringWriter log = new StringWriter();
-        Console.SetError(log);
-        try {
-            Game.Run("tap RubikGamePlayController ShuffleTapped");
-        } finally {
-            Console.SetError(old);
-        }
-        int index = int.Parse(Regex.Match(log.ToString(), @"Shuffle Index: (\d+)").Groups[1].Value);
+        string log = Game.Log("tap RubikGamePlayController ShuffleTapped");
+        int index = int.Parse(Regex.Match(log, @"Shuffle Index: (\d+)").Groups[1].Value);
         string[][] table = (string[][])typeof(RubikControllerBase).GetField("randomRotations3D", BindingFlags.NonPublic | BindingFlags.Instance)
             .GetValue(Game.Get<RubikControllerBase>());
         return table[0][index].Split(' ');
