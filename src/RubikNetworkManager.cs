@@ -16,8 +16,8 @@ using UnityEngine;
 /// colours or screenshot the server lacks adds nothing.
 /// </summary>
 public class RubikNetworkManager : MonoBehaviour {
-    public static string serverSettingName = "RUBIK_CHECKPOINT_SERVER";
-    public static string defaultServerAddress = "http://127.0.0.1:8765/";
+    static string serverSettingName = "RUBIK_CHECKPOINT_SERVER";
+    static string defaultServerAddress = "http://127.0.0.1:8765/";
 
     static private RubikNetworkManager instance;
 
@@ -30,7 +30,7 @@ public class RubikNetworkManager : MonoBehaviour {
         return instance;
     }
 
-    public static string GetServerAddress() {
+    static string GetServerAddress() {
         string address = System.Environment.GetEnvironmentVariable(serverSettingName);
         if (string.IsNullOrEmpty(address)) {
             address = defaultServerAddress;

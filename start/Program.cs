@@ -121,7 +121,14 @@ public static class Commands {
         }
     }
 
+    /// <summary>The store's answers come from RubikIAPManager (billing), never from a button.</summary>
+    static readonly string[] storeAnswers = { "PurchaseSuccess", "PurchaseFailed", "RestorePurchaseSuccessful" };
+
     public static void Tap(string objectName, string methodName, string argument = null) {
+        if (storeAnswers.Contains(methodName)) {
+            Console.WriteLine("error: " + methodName + " is the store's answer, not a button");
+            return;
+        }
         GameObject[] found = Active(objectName);
         if (found.Length == 0) {
             Console.WriteLine("error: no active object " + objectName);

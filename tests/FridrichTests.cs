@@ -11,12 +11,6 @@ public class FridrichTests {
         Game.Run("tap FridrichLevel RowSelected", "wait 1", "tap RubikFridriechController FridrichLevelSelected " + level);
     }
 
-    /// <summary>The algorithm by notation, one move at a time, each turn let finish.</summary>
-    static void Turn(string algorithm) {
-        foreach (string m in algorithm.Split(' ')) {
-            Game.Run("tap RubikGamePlayController RubikCubeFaceRotation " + m, m.EndsWith(",") || m.StartsWith("X") ? "wait 1.6" : "wait 0.8");
-        }
-    }
 
     /// <summary>Each side of the cube shows one colour.</summary>
     static bool Solved(RubikCubeColors[] shown) {
@@ -129,7 +123,7 @@ public class FridrichTests {
             for (int i = 0; i < total; i++) {
                 RubikCubeColors[] shown = ColorItTests.Shown();
                 Assert.Equal(RubikUtility.RubikCubeColorsFromString(Tutorial(level, i).colorInfo), shown);
-                Turn(Tutorial(level, i).helpString);
+                Game.Notation(Tutorial(level, i).helpString);
                 Assert.True(Solved(ColorItTests.Shown()), level + "/" + i);
                 solved ??= ColorItTests.Shown();
                 Assert.Equal(solved, ColorItTests.Shown());

@@ -11,6 +11,9 @@ public static class Game {
 
     /// <summary>A new player: empty data folder, billing unpaid, Google Play signed out, then the main menu.</summary>
     public static void Begin(string lang = "en_US.UTF-8") {
+        if (DataPath != null && Directory.Exists(DataPath)) {
+            Directory.Delete(DataPath, true);   // the last test's folder
+        }
         DataPath = Path.Combine(Path.GetTempPath(), "rubiktest-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("RUBIK_DATA", DataPath);
         Environment.SetEnvironmentVariable("LANG", lang);
@@ -54,6 +57,15 @@ public static class Game {
             Console.SetError(old);
         }
         return sw.ToString();
+    }
+
+    /// <summary>Taps notation moves one at a time, each turn let finish; returns what they printed.</summary>
+    public static string Notation(string moves) {
+        string printed = "";
+        foreach (string m in moves.Split(' ', StringSplitOptions.RemoveEmptyEntries)) {
+            printed += Run("tap RubikGamePlayController RubikCubeFaceRotation " + m, m.EndsWith(",") || "XYZ".Contains(m[0]) ? "wait 1.6" : "wait 0.8");
+        }
+        return printed;
     }
 
     public static string Screen() {

@@ -12,9 +12,6 @@ public class HelpTests {
     const string Slot = "U L U' L' U' F' U F";    // takes a middle-layer edge out
     const string Corner = "L U L' U'";            // takes a first-layer corner out
 
-    static string[] Turns(string moves) => moves.Split(' ', System.StringSplitOptions.RemoveEmptyEntries)
-        .SelectMany(m => new[] { "tap RubikGamePlayController RubikCubeFaceRotation " + m, "wait " + ("XYZ".Contains(m[0]) ? "1.5" : "0.6") }).ToArray();
-
     static string Inverse(string moves) => string.Join(" ", moves.Split(' ').Reverse().Select(m => m.EndsWith("'") ? m.TrimEnd('\'') : m + "'"));
 
     static string Status() => Game.Get<RubikUIController>().statusText.text;
@@ -28,13 +25,13 @@ public class HelpTests {
     public void EachStageShowsAfterEachPartOfASolve() {
         FreePlay();
         string[] parts = { Twist, Cycle, Edges, Flip, Flip, "U " + Flip, Slot, Corner, "F" };
-        Game.Run(Turns(string.Join(" ", parts)));
+        Game.Notation(string.Join(" ", parts));
         Assert.Equal("Cube is scrambled", Status());
         var expected = new[] { ("Cross Complete", 1), ("First Layer Complete", 2), ("Second Layer Complete", 3),
             ("Third Line Complete", 3), ("Third EL Complete", 3), ("Third Cross Complete", 4),
             ("Third cross properly completed with 1 corners", 5), ("Third cross properly completed with 4 corners", 6), ("Complete", 7) };
         for (int i = 0; i < parts.Length; i++) {
-            Game.Run(Turns(Inverse(parts[parts.Length - 1 - i])));
+            Game.Notation(Inverse(parts[parts.Length - 1 - i]));
             Assert.Equal(expected[i], (Status(), Game.Get<RubikCube3DController>().GetHelpIndex()));
         }
     }
@@ -48,18 +45,18 @@ public class HelpTests {
     [InlineData("Z'")]
     public void LowerStagesAreFoundOnEveryFace(string turnCube) {
         FreePlay();
-        Game.Run(Turns(turnCube + " " + Flip + " " + Flip + " U " + Flip));
+        Game.Notation(turnCube + " " + Flip + " " + Flip + " U " + Flip);
         Assert.Equal("Second Layer Complete", Status());
-        Game.Run(Turns(Slot));
+        Game.Notation(Slot);
         Assert.Equal("First Layer Complete", Status());
-        Game.Run(Turns(Corner));
+        Game.Notation(Corner);
         Assert.Equal("Cross Complete", Status());
     }
 
     [Fact]
     public void HelpShowsTheStageTextAndImageNextPreviousAndMinimise() {
         FreePlay();
-        Game.Run(Turns(Corner));
+        Game.Notation(Corner);
         RubikUIController ui = Game.Get<RubikUIController>();
         Game.Run("tap RubikGamePlayController HelpPressed");
         Assert.StartsWith("Step 2 - The white corners.", ui.helpText.text);
@@ -81,9 +78,9 @@ public class HelpTests {
     [Fact]
     public void UndoToLastStateGoesBackToTheLastStageReached() {
         FreePlay();
-        Game.Run(Turns(Slot + " " + Corner + " F"));
+        Game.Notation(Slot + " " + Corner + " F");
         Game.Run("key Escape", "wait 2", "tap FreePlayLevel RowSelected", "wait 2");
-        Game.Run(Turns("F'"));
+        Game.Notation("F'");
         Assert.Equal("Cross Complete", Status());
         // U L U' L' and then R U, turned by the finger
         Game.Run("drag 360 685 220 680", "drag 195 640 240 500", "drag 220 680 360 685", "drag 240 500 195 640");

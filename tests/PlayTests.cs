@@ -220,7 +220,7 @@ public class PlayTests {
         Enter();
         string solved = State();
         for (int i = 1; i <= 6; i++) {
-            foreach (string m in new[] { "R", "U", "R'", "U'" }) Game.Run(Tap + "RubikCubeFaceRotation " + m, "wait 1");
+            Game.Notation("R U R' U'");
             Assert.Equal(i == 6, Complete());
         }
         Assert.Equal(solved, State());

@@ -40,10 +40,6 @@ namespace GooglePlayGames {
             callback(authenticated);
         }
 
-        public bool IsAuthenticated() {
-            return authenticated;
-        }
-
         public void ReportScore(long score, string board, Action<bool> callback) {
             if (!authenticated) {
                 callback(false);
@@ -57,15 +53,6 @@ namespace GooglePlayGames {
             boardScores.Add(score);
             Console.WriteLine("Google Play: score " + score + " on " + board);
             callback(true);
-        }
-
-        /// <summary>The scores reported on that leaderboard, in the order reported.</summary>
-        public List<long> GetReportedScores(string board) {
-            List<long> boardScores;
-            if (scores.TryGetValue(board, out boardScores)) {
-                return new List<long>(boardScores);
-            }
-            return new List<long>();
         }
 
         public void ShowLeaderboardUI() {

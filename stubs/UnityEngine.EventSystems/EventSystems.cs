@@ -2,7 +2,6 @@
 namespace UnityEngine.EventSystems {
     public class PointerEventData {
         public Vector2 position { get; set; }
-        public int pointerId { get; set; }
     }
 
     public interface IPointerDownHandler {

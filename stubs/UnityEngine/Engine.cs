@@ -78,13 +78,13 @@ namespace UnityEngine {
 
         public static void TouchDown(int fingerId, Vector2 position) {
             Input.Down(fingerId, position);
-            var e = new EventSystems.PointerEventData { position = position, pointerId = fingerId };
+            var e = new EventSystems.PointerEventData { position = position };
             foreach (Component c in Handlers()) if (c is EventSystems.IPointerDownHandler h) h.OnPointerDown(e);
         }
         public static void TouchMove(int fingerId, Vector2 position) { Input.Move(fingerId, position); }
         public static void TouchUp(int fingerId) {
             Vector2 p = Input.Up(fingerId);
-            var e = new EventSystems.PointerEventData { position = p, pointerId = fingerId };
+            var e = new EventSystems.PointerEventData { position = p };
             foreach (Component c in Handlers()) if (c is EventSystems.IPointerUpHandler h) h.OnPointerUp(e);
         }
         public static void PressKey(KeyCode key) { Input.Press(key); }
@@ -256,7 +256,7 @@ namespace UnityEngine {
         }
 
         // ---- Instantiate ----
-        internal static Object Clone(Object original, Transform parent, bool worldStays, Vector3? pos, Quaternion? rot) {
+        internal static Object Clone(Object original, Transform parent, Vector3? pos, Quaternion? rot) {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original as GameObject ?? (original as Component)?.go;
             if (src == null) {
@@ -277,9 +277,6 @@ namespace UnityEngine {
                     t.SetParent(parent, false);
                     t.position = pos.Value;
                     t.rotation = rot.Value;
-                } else if (parent != null) {
-                    t.SetParent(parent, false);
-                    if (worldStays) { t.position = src.tr.position; t.rotation = src.tr.rotation; }
                 } else {
                     t.position = src.tr.position;
                     t.rotation = src.tr.rotation;

@@ -8,7 +8,7 @@ namespace UnityEngine {
 
     public struct Touch {
         public int fingerId;
-        public Vector2 position, deltaPosition;
+        public Vector2 position;
         public TouchPhase phase;
     }
 
@@ -31,13 +31,12 @@ namespace UnityEngine {
             touches.Clear();
             fingers.RemoveAll(f => f.ended);
             foreach (Finger f in fingers) {
-                Vector2 delta = f.pos - f.framePos;
                 TouchPhase ph;
-                if (!f.began) { f.began = true; ph = TouchPhase.Began; delta = Vector2.zero; }
+                if (!f.began) { f.began = true; ph = TouchPhase.Began; }
                 else if (f.up) { f.ended = true; ph = TouchPhase.Ended; }
-                else ph = delta.sqrMagnitude > 0f ? TouchPhase.Moved : TouchPhase.Stationary;
+                else ph = (f.pos - f.framePos).sqrMagnitude > 0f ? TouchPhase.Moved : TouchPhase.Stationary;
                 f.framePos = f.pos;
-                touches.Add(new Touch { fingerId = f.id, position = f.pos, deltaPosition = delta, phase = ph });
+                touches.Add(new Touch { fingerId = f.id, position = f.pos, phase = ph });
             }
             keysNow = keysNext;
             keysNext = new HashSet<KeyCode>();

@@ -73,9 +73,8 @@ namespace UnityEngine {
     public class Sprite : Object {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) =>
-            new Sprite { texture = texture, rect = rect, pivot = new Vector2(rect.width * pivot.x, rect.height * pivot.y) };
+            new Sprite { texture = texture, rect = rect };
     }
 
     public class Material : Object {

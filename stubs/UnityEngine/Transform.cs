@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine {
-    public class Transform : Component, IEnumerable {
+    public class Transform : Component {
         internal Transform parentTr;
         internal List<Transform> children = new List<Transform>();
         Vector3 lp, ls = Vector3.one;
@@ -32,7 +32,6 @@ namespace UnityEngine {
             get => parentTr == null ? lr : parentTr.rotation * lr;
             set => localRotation = parentTr == null ? value : Quaternion.Inverse(parentTr.rotation) * value;
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => parentTr == null ? ls : Vector3.Scale(parentTr.lossyScale, ls);
 
         public Vector3 forward => rotation * Vector3.forward;
@@ -62,9 +61,6 @@ namespace UnityEngine {
 
         public Transform parent { get => parentTr; set => SetParent(value, true); }
         public Transform root { get { Transform t = this; while (t.parentTr != null) t = t.parentTr; return t; } }
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
-        public IEnumerator GetEnumerator() => new List<Transform>(children).GetEnumerator();
 
         public void SetParent(Transform p, bool worldPositionStays = true) {
             if (ReferenceEquals(p, parentTr)) return;

@@ -5,8 +5,8 @@ using System.Net;
 using System.Net.Http;
 
 namespace UnityEngine {
-    public class WWW : CustomYieldInstruction, IDisposable {
-        static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+    public class WWW : CustomYieldInstruction {
+        static readonly HttpClient client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false }) { Timeout = TimeSpan.FromSeconds(30) };
         public string url { get; }
         public byte[] bytes { get; private set; } = new byte[0];
         public string error { get; private set; }
@@ -33,6 +33,5 @@ namespace UnityEngine {
             }
         }
 
-        public void Dispose() { }
     }
 }
