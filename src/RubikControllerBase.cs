@@ -1093,6 +1093,10 @@ public abstract class RubikControllerBase : MonoBehaviour{
 			return;
 		}
 		StartingShuffle(complexRubikRotations == null);
+		// The player's shuffle starts a new round; "Undo to last state" replays its turns through
+		// here too and keeps the round going.
+		if(complexRubikRotations == null)
+			startedPlaying = false;
 		gamePlayController.ShowShufflingStateUI(levelFreePlay);
 		isShuffling = true;
 		StartCoroutine(StartComplexMovement(complexRubikRotations, fastShuffle, false, numShuffles, shouldPopUndo));

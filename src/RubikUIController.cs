@@ -132,8 +132,9 @@ public class RubikUIController : MonoBehaviour {
         colorItSelectedColorText.text = ((RubikCubeColors) selectedColor).ToString();
     }
 
-    // Shuffle states: before a shuffle, while shuffling, and after it
+    // Shuffle states: before a shuffle (no stage shown yet), while shuffling, and after it
     public void ShowInitialState(bool levelFreePlay, bool canSelectDimension, bool isFriedrichLevel) {
+        statusText.text = "";
         shuffleButton.SetActive(!isFriedrichLevel);
         stopShuffleButton.SetActive(false);
         miniShuffleButton.SetActive(false);

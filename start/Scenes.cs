@@ -128,8 +128,15 @@ public static class Scenes {
         }
         CountryRows(ui.countrySelectPanel);
         ui.customIntroPanel.AddComponent<Text>().text = "Pick a colour, tap the faces to colour them, then Done";
-        ui.stopTimerButton.AddComponent<Text>().text = "Stop Timer";
-        ui.stopTimerButton.transform.SetParent(ui.gamePlayPanel.transform, false);
+        // the buttons that act on the cube sit in the game play panel, which the colour-it screen hides
+        ui.shuffleButtonText.text = "Shuffle";
+        ui.shuffleButton.transform.SetParent(ui.gamePlayPanel.transform, false);
+        foreach ((GameObject button, string label) in new[] {
+            (ui.stopShuffleButton, "Stop Shuffle"), (ui.miniShuffleButton, "Shuffle"), (ui.changeCubeButton, "Change Cube"),
+            (ui.contextHelpButton, "Help"), (ui.algorithmsButton, "Algorithms"), (ui.stopTimerButton, "Stop Timer") }) {
+            button.AddComponent<Text>().text = label;
+            button.transform.SetParent(ui.gamePlayPanel.transform, false);
+        }
 
         // the cubes RubikGamePlayController selects
         play.rubik2DPrefab = Cuboid<Rubik2DController>("Rubik2D");
@@ -281,6 +288,11 @@ public static class Scenes {
         RubikFridriechController fridrich = root.AddComponent<RubikFridriechController>();
         fridrich.algoInfoPanelController = AlgoInfoPanel("algoInfoPanelController", root);
         fridrich.algoInfoPanelController.fridrichController = fridrich;
+        // its buttons: the five levels that FridrichLevelSelected takes, random and back
+        string[] labels = { "F2L", "OLL", "2-Look PLL", "2-Look OLL", "PLL", "Random", "Back" };
+        for (int i = 0; i < labels.Length; i++) {
+            Child(i < 5 ? "Level" + i + "Button" : labels[i] + "Button", root).AddComponent<Text>().text = labels[i];
+        }
         root.SetActive(true);
     }
 

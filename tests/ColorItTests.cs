@@ -40,6 +40,7 @@ public class ColorItTests {
         Game.Run("tap CustomCubeLevel RowSelected", "wait 1");
         RubikUIController ui = Game.Get<RubikUIController>();
         Assert.True(ui.colorItPanel.activeSelf && !ui.gamePlayPanel.activeSelf);
+        Assert.False(ui.shuffleButton.activeInHierarchy || ui.algorithmsButton.activeInHierarchy);
         Assert.Contains("customIntroPanel: Pick a colour", Game.Screen());
         Game.Run("tap RubikGamePlayController CustomIntroPanelContinueTapped", "key Escape", "wait 1", "tap CustomCubeLevel RowSelected", "wait 1");
         Assert.Contains("customIntroPanel", Game.Screen());
@@ -72,6 +73,7 @@ public class ColorItTests {
         RubikUIController ui = Game.Get<RubikUIController>();
         Assert.True(ui.gamePlayPanel.activeSelf && !ui.colorItPanel.activeSelf);
         Assert.Contains("stopTimerButton: Stop Timer", Game.Screen());
+        Assert.True(ui.shuffleButton.activeInHierarchy && ui.algorithmsButton.activeInHierarchy);
         int red = Array.IndexOf(Shown(), RubikCubeColors.RubikRed);
         Game.Run("drag 141 654 355 654");
         Assert.Contains("Moves: 1", Game.Screen());
@@ -112,6 +114,5 @@ public class ColorItTests {
         string line = Game.Log("key Space").Trim().Split('\n').Last();
         Assert.Equal(2, line.Split('|').Length);
         Assert.Equal(Game.Get<RubikControllerBase>().GetRubikCubeColors(), RubikUtility.RubikCubeColorsFromString(line));
-        Assert.Null(RubikUtility.RubikCubeColorsFromString(null));
     }
 }

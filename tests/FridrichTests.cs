@@ -43,6 +43,7 @@ public class FridrichTests {
         OpenLevel(3);
         Assert.Equal(3, Application.loadedLevel);
         string page = Game.Screen();
+        Assert.All(new[] { "Level0Button: F2L", "Level4Button: PLL", "RandomButton: Random", "BackButton: Back" }, button => Assert.Contains(button, page));
         Assert.Contains("nameText: " + Tutorial(3, 0).helpString, page);
         Assert.Contains("diagramText: " + Tutorial(3, 3).diagramText, page);
         Assert.DoesNotContain(Tutorial(3, 4).helpString, page);

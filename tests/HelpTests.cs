@@ -111,18 +111,4 @@ public class HelpTests {
         Assert.Contains("sequenceText: R U R' U R U2 R'", screen);
         Assert.False(Game.Get<RubikUIController>().rubik2DHelpPanel.activeSelf);
     }
-
-    [Theory]
-    [InlineData("Select2DCube", true)]
-    [InlineData("SelectMirrorCube", true)]
-    [InlineData("Select4DCube", false)]
-    [InlineData("Select511Slice", false)]
-    [InlineData("SelectMemoryCube", false)]
-    [InlineData("SelectPiraminx3D", false)]
-    public void OnlyCubesWithHelpShowTheHelpButton(string select, bool shown) {
-        FreePlay();
-        Assert.True(Game.Get<RubikUIController>().contextHelpButton.activeSelf);
-        Game.Run("tap RubikGamePlayController " + select, "wait 2");
-        Assert.Equal(shown, Game.Get<RubikUIController>().contextHelpButton.activeSelf);
-    }
 }

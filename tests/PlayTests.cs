@@ -121,10 +121,13 @@ public class PlayTests {
         Enter();
         Game.Run("drag 279 546 377 541", "drag 316 794 410 802");
         string cube3 = State();
-        Game.Run(Tap + "Select2DCube", "wait 1", "drag 175 628 317 626");
+        Game.Run(Tap + "Select2DCube", "wait 1");
+        Assert.DoesNotContain("statusText", Game.Screen());
+        Game.Run("drag 175 628 317 626");
         string cube2 = State();
         Game.Run(Tap + "Select3DCube", "wait 1");
         Assert.Equal(cube3, State());
+        Assert.Contains("statusText", Game.Screen());
         Game.Run("key Escape", "wait 1", "tap FreePlayLevel RowSelected", "wait 1");
         Assert.Equal(cube3, State());
         Game.Run("drag 516 640 494 738", "pause");
@@ -134,7 +137,9 @@ public class PlayTests {
         Assert.Equal(cube3, State());
         Game.Run(Tap + "Select2DCube", "wait 1");
         Assert.Equal(cube2, State());
-        Game.Run(Tap + "ResetRubikCubeTapped", "wait 1", "key Escape", "wait 1", "tap FreePlayLevel RowSelected", "wait 1");
+        Game.Run(Tap + "ResetRubikCubeTapped", "wait 1");
+        Assert.DoesNotContain("statusText", Game.Screen());
+        Game.Run("key Escape", "wait 1", "tap FreePlayLevel RowSelected", "wait 1");
         Assert.True(Complete());
     }
 

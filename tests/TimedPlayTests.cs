@@ -62,9 +62,11 @@ public class TimedPlayTests {
     }
 
     [Fact]
-    public void TurningOnlyTheWholeCubeStartsTheTimerNineSecondsLater() {
+    public void TurningOnlyTheWholeCubeStartsTheTimerNineSecondsLaterInEachRound() {
         Game.Begin();
-        Game.Run("tap TimedLevel RowSelected", "wait 1", "tap RubikGamePlayController ShuffleTapped", "wait 10");
+        Game.Run("tap TimedLevel RowSelected", "wait 1");
+        string[] scramble = Shuffle();
+        Game.Run("wait 10");
         Game.Run("drag 100 300 250 350", "wait 7.5");
         string before = Game.Screen();
         Assert.DoesNotContain("Timer starting...", before);
@@ -72,6 +74,12 @@ public class TimedPlayTests {
         Assert.Contains("flashMessageText: Timer starting...", Game.Run("wait 1", "screen"));
         Assert.Contains("timerText: 00:00.0", Game.Screen());
         Assert.DoesNotContain("timerText: 00:00.0", Game.Run("wait 1.5", "screen"));
+        Game.Run("drag 300 560 420 560", "tap RubikGamePlayController UndoPressed", "wait 0.5");
+        Unscramble(scramble);
+        Assert.Contains("solvedShareText", Game.Screen());
+        Game.Run("key Escape", "tap RubikGamePlayController MiniShuffleTapped", "tap RubikGamePlayController ShuffleTapped", "wait 10", "drag 100 300 250 350", "wait 8.5");
+        Assert.Contains("flashMessageText: Timer starting...", Game.Run("wait 1", "screen"));
+        Assert.Matches(@"timerText: 00:0[01]\.", Game.Run("wait 1", "screen"));
     }
 
     [Fact]
