@@ -288,10 +288,12 @@ public static class Scenes {
         RubikFridriechController fridrich = root.AddComponent<RubikFridriechController>();
         fridrich.algoInfoPanelController = AlgoInfoPanel("algoInfoPanelController", root);
         fridrich.algoInfoPanelController.fridrichController = fridrich;
-        // its buttons: the five levels that FridrichLevelSelected takes, random and back
-        string[] labels = { "F2L", "OLL", "2-Look PLL", "2-Look OLL", "PLL", "Random", "Back" };
-        for (int i = 0; i < labels.Length; i++) {
-            Child(i < 5 ? "Level" + i + "Button" : labels[i] + "Button", root).AddComponent<Text>().text = labels[i];
+        // its buttons: the five levels that FridrichLevelSelected takes, named as the game names them, random and back
+        for (int i = 0; i < 5; i++) {
+            Child("Level" + i + "Button", root).AddComponent<Text>().text = RubikFridrichAlgoPanel.FridrichLevelInfo(i, 0, false).levelName;
+        }
+        foreach (string label in new[] { "Random", "Back" }) {
+            Child(label + "Button", root).AddComponent<Text>().text = label;
         }
         root.SetActive(true);
     }
