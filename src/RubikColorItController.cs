@@ -75,9 +75,11 @@ public class RubikColorItController : MonoBehaviour {
 
     private void UpdateMeshRendererColor(Vector3 localHit, RubikCubeFaceController faceCon)
     {
+        // A tap before any color is chosen paints nothing.
+        if (selectedColor == RubikCubeColors.RubikInvalid) {
+            return;
+        }
         RubikColorItCubeSide cubeSide = GetRubikCubeSide (localHit);
-        // The selected color is used as an index straight away, so a color must be chosen before a
-        // face is tapped.
         faceCon.UpdateFaceColor (cubeSide, selectedColor, rubikCubeFaceMaterials [(int)selectedColor]);
     }
 

@@ -1412,6 +1412,12 @@ public abstract class RubikControllerBase : MonoBehaviour{
 				timeElapsed += Time.deltaTime;
 				yield return null;
 			}
+			// A turn already running (the player's, or a notation move's) ends before this one
+			// starts, so the two never move the same cubes at once.
+			while(isMoving)
+			{
+				yield return null;
+			}
 			
 			RubikRotation rr = randomRots[numShuffles];
 
@@ -1422,7 +1428,7 @@ public abstract class RubikControllerBase : MonoBehaviour{
 				if (shouldPopUndo)
 				PopRubikRotation();
 				else
-				complexRubikRotations.RemoveAt(totalShuffles - numShuffles - 1);
+				complexRubikRotations.RemoveAt(complexRubikRotations.Count - 1);
 			}
 			
 			if(shouldAddToUndo)

@@ -9,31 +9,35 @@ public class RubikCube6DController : RubikCuboidBaseController
     {
     }
     /// <summary>
-    /// Maps an offset to pane 0-4 at half-unit boundaries; 2.5 or more returns -1.
+    /// Maps an offset to pane 0-5 at whole-unit boundaries; 3 or more returns -1.
     /// </summary>
     protected override int PaneNumberFromOffset(float paneOffset)
     {
 
         int paneNumber = -1;
-        if (paneOffset < -1.5f)
+        if (paneOffset < -2.0f)
         {
             paneNumber = 0;
         }
-        else if (paneOffset < -0.5f)
+        else if (paneOffset < -1.0f)
         {
             paneNumber = 1;
         }
-        else if (paneOffset < 0.5f)
+        else if (paneOffset < 0.0f)
         {
             paneNumber = 2;
         }
-        else if (paneOffset < 1.5)
+        else if (paneOffset < 1.0f)
         {
             paneNumber = 3;
         }
-        else if (paneOffset < 2.5f)
+        else if (paneOffset < 2.0f)
         {
             paneNumber = 4;
+        }
+        else if (paneOffset < 3.0f)
+        {
+            paneNumber = 5;
         }
 
         return paneNumber;
@@ -44,30 +48,34 @@ public class RubikCube6DController : RubikCuboidBaseController
     }
 
     /// <summary>
-    /// Snaps a position to a whole value in -2..2, clamping anything beyond.
+    /// Snaps a position to a half-unit centre in -2.5..2.5, clamping anything beyond.
     /// </summary>
     protected override float CorrectedPositionValue(float position)
     {
         float corrected = 0f;
-        if (position < -1.5)
+        if (position < -2.0)
         {
-            corrected = -2f;
+            corrected = -2.5f;
         }
-        else if (position < -0.5)
+        else if (position < -1.0)
         {
-            corrected = -1f;
+            corrected = -1.5f;
         }
-        else if (position < 0.5)
+        else if (position < 0.0)
         {
-            corrected = 0f;
+            corrected = -0.5f;
         }
-        else if (position < 1.5)
+        else if (position < 1.0)
         {
-            corrected = 1f;
+            corrected = 0.5f;
+        }
+        else if (position < 2.0)
+        {
+            corrected = 1.5f;
         }
         else
         {
-            corrected = 2f;
+            corrected = 2.5f;
         }
 
         return corrected;
@@ -82,7 +90,8 @@ public class RubikCube6DController : RubikCuboidBaseController
 
     protected override float GetBounds()
     {
-        return 2.505f;
+        // Half the six-unit width.
+        return 3.0f;
     }
 
     public override bool IsHelpAvailable () {

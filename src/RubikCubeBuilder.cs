@@ -86,17 +86,17 @@ public class RubikCubeBuilder : MonoBehaviour {
         rotationGroups = new int[xDim + yDim + zDim][];
         // Outer layers fill every slot; inner layers hold only their shell, leaving trailing zeros
         // (a 5-wide inner layer fills 16 of 25).
-        int rowsOnRotXAxis = xDim * xDim ;
+        int rowsOnRotXAxis = yDim * zDim ;
         for (int i = 0; i < xDim; i++)
         {
             rotationGroups[i] = new int[rowsOnRotXAxis];
         }
-        int rowsOnRotYAxis = yDim * yDim ;
+        int rowsOnRotYAxis = xDim * zDim ;
         for (int i = 0; i < yDim; i++)
         {
             rotationGroups[xDim + i] = new int[rowsOnRotYAxis];
         }
-        int rowsOnRotZAxis = zDim * zDim ;
+        int rowsOnRotZAxis = xDim * yDim ;
         for (int i = 0; i < zDim; i++)
         {
             rotationGroups[xDim + yDim + i] = new int[rowsOnRotZAxis];

@@ -153,6 +153,7 @@ public class RubikCubeIdentifier : MonoBehaviour {
     public RubikCubeDetails[] GetRubikCubeDetails() { return(rubikDetails); }
     public void SetRubikCubeDetails(RubikCubeDetails[] _rubikDetails) {
         rubikDetails = _rubikDetails;
+        numDetails = rubikDetails.GetLength(0);
     }
 
     

@@ -42,10 +42,9 @@ public class RubikCubeUtility {
 			return(null);
 		}
 		BinaryFormatter b = new BinaryFormatter();
-		FileStream f = File.Open(filePath,FileMode.OpenOrCreate);
-		object o = b.Deserialize(f);
-		f.Close();
-		return(o);
+		using (FileStream f = File.Open(filePath,FileMode.OpenOrCreate)) {
+			return(b.Deserialize(f));
+		}
 	}
 
 	public static void SaveDataInFile(object graph, string path) {

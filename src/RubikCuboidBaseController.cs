@@ -41,7 +41,7 @@ public abstract class RubikCuboidBaseController : RubikControllerBase {
 
 		for (int numTileStart = dim * 4 - 4, numTileEnd = 0; 
 			numTileEnd+numTileStart <= rGrpLen && dim > 1;
-			numTileEnd = numTileStart, dim -= 2, numTileStart = dim*4 - 4) {
+			numTileEnd += numTileStart, dim -= 2, numTileStart = dim*4 - 4) {
 			for (int i = 0; i < dim-1; ++i) {
 				int stepSize = dim - 1;
 				RubikCubeDynamicInfo c0 = rubikCubeDynamicInfo[rGrp[numTileEnd+i]]; 

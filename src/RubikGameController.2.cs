@@ -234,6 +234,10 @@ public class RubikGameController : MonoBehaviour, IAPPurchaseListener {
     }
 
     void Update() {
+        // A duplicate from a reloaded main menu loaded nothing and is destroyed at the frame's end.
+        if (instance != this) {
+            return;
+        }
         if (aaManager == null) {
             aaManager = RubikAdAndAnalyticsManager.GetInstance();
         }
@@ -430,10 +434,9 @@ public class RubikGameController : MonoBehaviour, IAPPurchaseListener {
 
     private object ReadDataFromFile(string filePath) {
         BinaryFormatter bf = new BinaryFormatter();
-        FileStream file = File.Open(filePath, FileMode.OpenOrCreate);
-        object obj = bf.Deserialize(file);
-        file.Close();
-        return obj;
+        using (FileStream file = File.Open(filePath, FileMode.Open)) {
+            return bf.Deserialize(file);
+        }
     }
 
     private void RestoreRubikUserInfo() {
@@ -1078,11 +1081,11 @@ public class RubikGameController : MonoBehaviour, IAPPurchaseListener {
         eventParams.Add("name", aInfo.bannerMessage);
         Analytics.CustomEvent(cName, eventParams);
 
-        aInfo.numUserInteractions++;
-
         if (aInfo.bannerType == (int) RubikBannerType.RubikBannerTypeRateMe) {
+            // RateAppTapped counts the rate-me interaction itself.
             RateAppTapped();
         } else {
+            aInfo.numUserInteractions++;
             GoToGooglePlayLink(aInfo.bannerTargetLink);
         }
     }
@@ -1108,6 +1111,7 @@ public class RubikGameController : MonoBehaviour, IAPPurchaseListener {
     private void DestroyBannerView() {
         if (adMobBannerView != null) {
             adMobBannerView.Destroy();
+            adMobBannerView = null;
         }
     }
 

@@ -61,7 +61,8 @@ public class RubikGamePlayController : MonoBehaviour , IGameCenterInterface , IR
 			"Mirror Cube",
 			"Memory Cube",
 			"Holey Cube",
-			"Pyraminx"
+			"Pyraminx",
+			"Custom Cube"
 	};
 	private static string rubikCameraDisplacementKey = "rubikCameraDisplacementKey";
 	private static string rubikPremiumAdCountKey = "premiumAdCountKey";
@@ -444,7 +445,7 @@ public class RubikGamePlayController : MonoBehaviour , IGameCenterInterface , IR
 	public void MoveCamera(float disp) {
 		Transform transform = Camera.main.transform;
 		Vector3 camPosition = transform.forward * disp;
-		transform.Translate(camPosition);
+		transform.Translate(camPosition, Space.World);
 	}
 	
 	public void SaveCameraDisplacement(float disp) {
@@ -501,6 +502,7 @@ public class RubikGamePlayController : MonoBehaviour , IGameCenterInterface , IR
 		RenderTexture.active = null;
 		Destroy(rt);
    		byte[] pngFile = screenShot.EncodeToPNG();
+		Destroy(screenShot);
 		RubikCubeUtility.WriteAllBytesToFile(screenShotPath, pngFile);
 		
 		yield return null;
@@ -973,7 +975,8 @@ public class RubikGamePlayController : MonoBehaviour , IGameCenterInterface , IR
 	}
 	
 	public void ShareTappedFromMenu() {
-		float fastestTime = RubikGameController.GetInstance().GetFastestTimeForCube((int) activeDimension);
+		// The custom cube keeps no fastest times, so it shares the app.
+		float fastestTime = isCustomCubeLevel ? -1f : RubikGameController.GetInstance().GetFastestTimeForCube((int) activeDimension);
 		String dimensionStr = RubikDimensionString(activeDimension);
 		if (fastestTime > 0) {
 			RubikAndroidShareHelper.ShareSolvedState(fastestTime, dimensionStr);

@@ -286,7 +286,7 @@ public class RubikVirtualTrackBall : MonoBehaviour
                                 cameraDisplacement = clampedDistance;
 
                                 Vector3 cameraDistance = cameraTransform.forward * changeDistance;
-                                cameraTransform.Translate(cameraDistance);
+                                cameraTransform.Translate(cameraDistance, Space.World);
 
                                 didChangeZoom = true;
 

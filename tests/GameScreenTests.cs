@@ -116,12 +116,15 @@ public class GameScreenTests {
     }
 
     [Fact]
-    public void ShareWithABestTimeSharesTheSolvedTime() {
+    public void ShareWithABestTimeSharesTheSolvedTimeAndTheCustomCubeTheApp() {
         Game.Begin();
         Enter();
         Game.Run("drag 250 560 250 700", "drag 250 700 250 560", "key Escape", "wait 1");
         Enter("TimedLevel");
         Assert.StartsWith("share: Solved Rubik Cube in 1 seconds :-)", Game.Run(Play + "MainMenuPressed", Play + "ShareTappedFromMenu"));
+        Game.Run("key Escape", "wait 1");
+        Enter("CustomCubeLevel");
+        Assert.StartsWith("share: Hey, found this amazing app", Game.Run(Play + "MainMenuPressed", Play + "ShareTappedFromMenu"));
     }
 
     [Theory]

@@ -72,6 +72,9 @@ public class PlayTests {
         Assert.InRange(CountTurns(2), 3, 4);
         Game.Run(Tap + "StopShuffle");
         Assert.InRange(CountTurns(5), 0, 1);   // one more when tapped in the pause before a turn
+        Game.Run(Tap + "RubikCubeFaceRotation R", Tap + "ShuffleTapped");   // the shuffle waits for the turn under way
+        Assert.Equal(21, CountTurns(15));
+        Assert.Equal(27, Cube.GetRubikCube().Select(t => R(t.localPosition)).Distinct().Count());
     }
 
     // from the centre sticker of each face in sight, along each of its axes: that centre ends on the face dragged to
