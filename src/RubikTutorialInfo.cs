@@ -1,24 +1,3 @@
-using UnityEngine;
-using UnityEngine.SceneManagement;
-using UnityEngine.UI;
-using SmartLocalization;
-#if UNITY_ADS
-using UnityEngine.Advertisements;
-#endif
-#if UNITY_PURCHASING
-using UnityEngine.Purchasing;
-using UnityEngine.Purchasing.Security;
-#endif
-
-#region Dynamic Info
-public class RubikCubeDynamicInfo
-{
-    public Transform rubikTransform;
-    public RubikCubeIdentifier rubikIdentifier;
-}
-
-#endregion
-
 #region Tutorial Info
 public class RubikTutorialInfo
 {
