@@ -319,7 +319,6 @@ public abstract class RubikControllerBase : MonoBehaviour{
 			levelRubikCubeState = null;
 		}
 		else if (isFreePlay && rState == null && !_isCustomCube) {
-			int id = GetRubikCubeStorageID();
 			levelRubikCubeState = RubikGameController.GetInstance().GetRubikCubeState(GetRubikCubeStorageID());
 		}
 		else {
@@ -338,8 +337,7 @@ public abstract class RubikControllerBase : MonoBehaviour{
 			}
 			
 			RubikTutorialInfo tutorial = RubikCubeFridrichTutorial.GetTutorial(_friedrichLevelIndex, tutorialIndex);
-			string str = tutorial.colorInfo;
-			rubikCubeColors = RubikUtility.RubikCubeColorsFromString(str);
+			rubikCubeColors = RubikUtility.RubikCubeColorsFromString(tutorial.colorInfo);
 			fridrichHelpString = tutorial.helpString;
 		}
 		else {
@@ -411,11 +409,11 @@ public abstract class RubikControllerBase : MonoBehaviour{
 				continue;
 			}
 		
-			Transform transform = cubeGameObj.GetComponent<Transform>();
+			Transform cubeTransform = cubeGameObj.GetComponent<Transform>();
 			rubikCubeDynamicInfo[i] = new RubikCubeDynamicInfo();
-			rubikCubeDynamicInfo[i].rubikTransform = transform;
+			rubikCubeDynamicInfo[i].rubikTransform = cubeTransform;
 			rubikCubeDynamicInfo[i].rubikIdentifier = cubeGameObj.GetComponent<RubikCubeIdentifier>();
-			rubikCubePositions[i] = transform.localPosition;
+			rubikCubePositions[i] = cubeTransform.localPosition;
 		}
 	}
 
@@ -426,8 +424,7 @@ public abstract class RubikControllerBase : MonoBehaviour{
 		int dimZ = GetDimensionZ();
 		int numDummyCubes = GetNumDummyCubes();
 		// Dummy cubes are extra objects counted on top of the X*Y*Z grid.
-		int numCubes = dimX * dimY * dimZ + numDummyCubes;
-		return numCubes;
+		return dimX * dimY * dimZ + numDummyCubes;
 	}
 	
 	protected virtual bool CanRotateCubeFaces() {
@@ -542,9 +539,7 @@ public abstract class RubikControllerBase : MonoBehaviour{
 		// 8192 is a layer bitmask (layer 13); only colliders on that layer count as the cube.
 		if(Physics.Raycast(ray, out hit, Mathf.Infinity, 8192))
 		{
-			Vector3 p = transform.InverseTransformPoint(hit.point);
-
-			localPosition = p;
+			localPosition = transform.InverseTransformPoint(hit.point);
 			bRet = true;
 		}
 		else
@@ -712,11 +707,10 @@ public abstract class RubikControllerBase : MonoBehaviour{
 						float deltaY = Mathf.Abs(delta.y);
 						float deltaZ = Mathf.Abs(delta.z);
 
-						int groupNum = 0;
 						bool ccw = false;
 						int axis = 0;
-						float p1 = 0;
-						float p2 = 0;
+						float curOffset = 0;
+						float startOffset = 0;
 	              
 						float sdThreshold = 0.300f;
 						float bdThreshold = 0.600f;
@@ -775,15 +769,15 @@ public abstract class RubikControllerBase : MonoBehaviour{
 							{
 								if(deltaZ > deltaY)
 								{
-									p1 = curHit.y;
-									p2 = localHit.y;
+									curOffset = curHit.y;
+									startOffset = localHit.y;
 									ccw = (delta.z > 0);
 									axis = 0;
 								}
 								else
 								{
-									p1 = curHit.z;
-									p2 = localHit.z;
+									curOffset = curHit.z;
+									startOffset = localHit.z;
 									ccw = !(delta.y > 0);
 									axis = 2;
 								}
@@ -797,15 +791,15 @@ public abstract class RubikControllerBase : MonoBehaviour{
 							{
 								if(deltaZ > deltaX)
 								{
-									p1 = curHit.x;
-									p2 = localHit.x;
+									curOffset = curHit.x;
+									startOffset = localHit.x;
 									ccw = (delta.z > 0);
 									axis = 1;
 								}
 								else
 								{
-									p1 = curHit.z;
-									p2 = localHit.z;
+									curOffset = curHit.z;
+									startOffset = localHit.z;
 									ccw = !(delta.x >0);
 									axis = 2;
 								}
@@ -817,15 +811,15 @@ public abstract class RubikControllerBase : MonoBehaviour{
 							{
 								if(deltaX > deltaY)
 								{
-									p1 = curHit.y;
-									p2 = localHit.y;
+									curOffset = curHit.y;
+									startOffset = localHit.y;
 									ccw = !(delta.x > 0);
 									axis = 0;
 								}
 								else
 								{
-									p1 = curHit.x;
-									p2 = localHit.x;
+									curOffset = curHit.x;
+									startOffset = localHit.x;
 									ccw = (delta.y > 0);
 									axis = 1;
 								}
@@ -846,16 +840,16 @@ public abstract class RubikControllerBase : MonoBehaviour{
 									isCubeComplete = false;
 								}
 
-								int index1 = PaneNumberFromOffset(p1);
-								int index2 = PaneNumberFromOffset(p2);
+								int curPane = PaneNumberFromOffset(curOffset);
+								int startPane = PaneNumberFromOffset(startOffset);
 								
-								int grp = GetRotationGroup(axis, index1);
+								int grp = GetRotationGroup(axis, curPane);
 	              
 								// Both the end point and the start point must lie in the same
 								// layer, so a swipe that crosses layers is ignored rather than
 								// turning the wrong slice.
-								if(index1 == index2 &&
-								   index1 != -1 &&
+								if(curPane == startPane &&
+								   curPane != -1 &&
 								   grp != -1)
 								{							
 									RotateRubikGroup(grp, ccw, false, true); 
@@ -1014,13 +1008,13 @@ public abstract class RubikControllerBase : MonoBehaviour{
 			Vector3 axisVector = GetRotationAxisForGroup(grpNum);
 			// The base direction is negated and ccw flips it back, so ccw=true turns by a positive
 			// angle about the group axis.
-			float tmpDel = -deltaRotation;
+			float signedDelta = -deltaRotation;
 			if(ccw)
-			tmpDel = -tmpDel;
+			signedDelta = -signedDelta;
 
 			for(int i = 0; i < grpLen; i++)
 			{
-				rubikCubeDynamicInfo[grp[i]].rubikTransform.RotateAround(parent.position, axisVector, tmpDel);
+				rubikCubeDynamicInfo[grp[i]].rubikTransform.RotateAround(parent.position, axisVector, signedDelta);
 			}
 			yield return null;
 		}
@@ -1106,38 +1100,38 @@ public abstract class RubikControllerBase : MonoBehaviour{
 	/// Handles whole-cube rotations only (X, Y, Z and their primes). Returns false for everything
 	/// else so the caller treats it as a layer move.
 	/// </summary>
-	bool ProcessRubikRotation(string nr)
+	bool ProcessRubikRotation(string notation)
 	{
 		int axis = 0;
 		bool ccw = false;
 		bool validRot = true;
 
-		if(nr.Equals("X"))
+		if(notation.Equals("X"))
 		{
 			axis = 0;
 			ccw = false;
 		}
-		else if(nr.Equals("X'"))
+		else if(notation.Equals("X'"))
 		{
 			axis = 0;
 			ccw = true;
 		}
-		else if(nr.Equals("Y"))
+		else if(notation.Equals("Y"))
 		{
 			axis = 1;
 			ccw = false;
 		}
-		else if(nr.Equals("Y'"))
+		else if(notation.Equals("Y'"))
 		{
 			axis = 1;
 			ccw = true;
 		}
-		else if(nr.Equals("Z"))
+		else if(notation.Equals("Z"))
 		{
 			axis = 2;
 			ccw = false;
 		}
-		else if(nr.Equals("Z'"))
+		else if(notation.Equals("Z'"))
 		{
 			axis = 2;
 			ccw = true;
@@ -1195,95 +1189,94 @@ public abstract class RubikControllerBase : MonoBehaviour{
 	/// that world direction. A user who has tumbled the cube still gets the face that appears to be
 	/// Front, Right and so on.
 	/// </summary>
-	public void RotateForRubikNotation(string n) {
+	public void RotateForRubikNotation(string notation) {
 
 		if((levelFreePlay == false && isShuffled == false) ||
 		   isShuffling == true)
 		{
-			String ss;
+			String message;
 			if(isShuffling == true)
-				ss = "Shuffling....";
-			else ss = "Press Shuffle";
+				message = "Shuffling....";
+			else message = "Press Shuffle";
 			
-			gamePlayController.FlashMessage(ss);
+			gamePlayController.FlashMessage(message);
 			gamePlayController.DismissNotationHelpPanel(false);
 			return;
 		}
 
-		if(ProcessRubikRotation(n))
+		if(ProcessRubikRotation(notation))
 			return;
 		
 		// A comma-separated second part (for example "R,") adds the matching slice, making it a
 		// two-layer turn.
-		string[] rots = n.Split(",".ToCharArray());
+		string[] rots = notation.Split(",".ToCharArray());
 		Vector3 vToCompare = Vector3.right;
-		string axis = rots[0].Substring(0,1);		
-		int nFace = 0;
+		string faceLetter = rots[0].Substring(0,1);		
 	  
 		bool negative = false;
 		bool sliceRotation = false;
 
-		if(axis.Equals("L") ||
-		   axis.Equals("M"))
+		if(faceLetter.Equals("L") ||
+		   faceLetter.Equals("M"))
 		   vToCompare = Vector3.left;
-		else if(axis.Equals("R"))
+		else if(faceLetter.Equals("R"))
 			vToCompare = Vector3.right;
-		else if(axis.Equals("U"))
+		else if(faceLetter.Equals("U"))
 			vToCompare = Vector3.up;
-		else if(axis.Equals("D") ||
-		        axis.Equals("E"))
+		else if(faceLetter.Equals("D") ||
+		        faceLetter.Equals("E"))
 		        vToCompare = Vector3.down;
-		else if(axis.Equals("F"))
+		else if(faceLetter.Equals("F"))
 			vToCompare = Vector3.forward;
-		else if(axis.Equals("B") ||
-		        axis.Equals("S"))
+		else if(faceLetter.Equals("B") ||
+		        faceLetter.Equals("S"))
 		        vToCompare = Vector3.back;
 		
-		if(axis.Equals("M") ||
-		   axis.Equals("E") ||
-		   axis.Equals("S"))
+		if(faceLetter.Equals("M") ||
+		   faceLetter.Equals("E") ||
+		   faceLetter.Equals("S"))
 		   sliceRotation = true;
 
-		float []dots = new float[6];
+		float []angles = new float[6];
 
-		dots[0] = Vector3.Angle(vToCompare, parentTransform.right);
-		dots[1] = Vector3.Angle(vToCompare, parentTransform.up);
-		dots[2] = Vector3.Angle(vToCompare, parentTransform.forward);
+		angles[0] = Vector3.Angle(vToCompare, parentTransform.right);
+		angles[1] = Vector3.Angle(vToCompare, parentTransform.up);
+		angles[2] = Vector3.Angle(vToCompare, parentTransform.forward);
 		
-		dots[3] = Vector3.Angle(vToCompare, -parentTransform.right);
-		dots[4] = Vector3.Angle(vToCompare, -parentTransform.up);
-		dots[5] = Vector3.Angle(vToCompare, -parentTransform.forward);
+		angles[3] = Vector3.Angle(vToCompare, -parentTransform.right);
+		angles[4] = Vector3.Angle(vToCompare, -parentTransform.up);
+		angles[5] = Vector3.Angle(vToCompare, -parentTransform.forward);
 
 		int iMin = 0;
 		for(int i = 1; i < 6; i++)
 		{
-			if(dots[i] < dots[iMin])
+			if(angles[i] < angles[iMin])
 			iMin = i;
 		}
      
-		int faceToColor = 0;
+		int groupNum = 0;
 	  
 		// Maps the nearest axis to a face group index; on the negative side the turn direction is
 		// mirrored.
 		if(iMin == 0)
-		faceToColor = 5;
+		groupNum = 5;
 		else if(iMin == 1)
-		faceToColor = 2;
+		groupNum = 2;
 		else if(iMin == 2)
-		faceToColor = 8;
+		groupNum = 8;
 		else if(iMin == 3)
 		{
-			faceToColor = 3;
+			groupNum = 3;
 			negative = true;
 		}
 		else if(iMin == 4)
 		{
-			faceToColor = 0;
+			groupNum = 0;
 			negative = true;
 		}
 		else if(iMin == 5)
 		{
-			faceToColor = 6;
+			groupNum = 6;
 			negative = true;
 		}
      
@@ -1297,19 +1290,18 @@ public abstract class RubikControllerBase : MonoBehaviour{
 		ccw = !ccw;
 
 		if(sliceRotation)
-		faceToColor = SliceFaceIndexFaceIndex(faceToColor);
+		groupNum = SliceFaceIndex(groupNum);
 
-		RubikRotation inv = new RubikRotation(faceToColor, ccw);
+		RubikRotation inv = new RubikRotation(groupNum, ccw);
 		List<RubikRotation> invarr = new List<RubikRotation>();
 		invarr.Add(inv);
 
-		int faceToColor2 = 0;
+		int sliceGroupNum = 0;
 
-		int num = rots.GetLength(0);
-		if(num > 1)
+		if(rots.GetLength(0) > 1)
 		{
-			faceToColor2 = SliceFaceIndexFaceIndex(faceToColor);
-			inv = new RubikRotation(faceToColor2, ccw);
+			sliceGroupNum = SliceFaceIndex(groupNum);
+			inv = new RubikRotation(sliceGroupNum, ccw);
 			invarr.Add(inv);
 		}
 
@@ -1320,7 +1312,7 @@ public abstract class RubikControllerBase : MonoBehaviour{
 	/// <summary>
 	/// Moves one group inward: index 0 becomes 1, 3 becomes 4, and 2, 5 or 8 drop by one.
 	/// </summary>
-	private int SliceFaceIndexFaceIndex(int faceIndex) {
+	private int SliceFaceIndex(int faceIndex) {
 		int sliceFaceIndex = 0;
 		if(faceIndex % 3 == 0)
 			sliceFaceIndex = faceIndex + 1;
@@ -1573,11 +1565,10 @@ public abstract class RubikControllerBase : MonoBehaviour{
 
 	///<summary>
 	/// return the rubik cube as an euler rotation
-	///<summary>
+	///</summary>
 	public Vector3 GetRubikCubeRotation()
 	{
-		Vector3 outVec = transform.rotation.eulerAngles;
-		return outVec;
+		return transform.rotation.eulerAngles;
 	}
 	
 	public Transform[] GetRubikCube()
@@ -1771,11 +1762,11 @@ public abstract class RubikControllerBase : MonoBehaviour{
 	}
 
 	/// <summary>
-	/// Colours are compared only among stickers facing orientation o; an invalid colour (no sticker
+	/// Colours are compared only among stickers facing that orientation; an invalid colour (no sticker
 	/// facing that way) is skipped. Holey cubes skip the listed interior indices, which have no
 	/// stickers.
 	/// </summary>
-	private bool CheckIfSameColor(int[] groupCubes, RubikCubeOrientations o)
+	private bool CheckIfSameColor(int[] groupCubes, RubikCubeOrientations orientation)
 	{
 		int groupLen = groupCubes.GetLength(0);
 		bool isHoley = IsHoley3DCube();
@@ -1788,7 +1779,7 @@ public abstract class RubikControllerBase : MonoBehaviour{
         			|| cubeIdx == 16 || cubeIdx == 22)
         			continue;
         	}
-            RubikCubeColors currentColor = rubikCubeDynamicInfo[groupCubes[i]].rubikIdentifier.ColorForOrientation(o);
+            RubikCubeColors currentColor = rubikCubeDynamicInfo[groupCubes[i]].rubikIdentifier.ColorForOrientation(orientation);
            	if(color == RubikCubeColors.RubikInvalid)
            	{
            		color = currentColor;
@@ -1817,13 +1808,13 @@ public abstract class RubikControllerBase : MonoBehaviour{
 		bool complete = true;
 		for(int i = 0; i < 3; i++)
 		{
-			int pgn = i * dim;
-			if(complete && !CheckIfSameColor(rotationGroups[pgn], orderedOrientations[i*2]))
+			int lowGroup = i * dim;
+			if(complete && !CheckIfSameColor(rotationGroups[lowGroup], orderedOrientations[i*2]))
 			{
 				complete = false;
 			}
 			
-			if(complete && !CheckIfSameColor(rotationGroups[pgn+dim-1], orderedOrientations[i*2+1]))
+			if(complete && !CheckIfSameColor(rotationGroups[lowGroup+dim-1], orderedOrientations[i*2+1]))
 			{
 				complete = false;
 			}
