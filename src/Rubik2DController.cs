@@ -20,18 +20,18 @@ public class Rubik2DController : RubikCuboidBaseController {
 
     override protected int PaneNumberFromOffset(float paneOffset)
     {
-        int a = -1;// no-panel
+        int paneNumber = -1;// no-panel
         // A negative offset selects the centre pane, a positive one the ring pane, and zero
         // selects none (-1).
         if (paneOffset < 0)
         {
-            a = 0;//center
+            paneNumber = 0;//center
         }
         else if (paneOffset > 0)
         {
-            a = 1;//ring
+            paneNumber = 1;//ring
         }
-        return a;
+        return paneNumber;
     }
 
     protected override int[] GetRotationGroup(int grpNum)

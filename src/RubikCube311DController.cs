@@ -142,7 +142,7 @@ public class RubikCube311DController : RubikCuboidBaseController
     /// </summary>
     protected override int GetRotationGroup(int axis, int paneNumber)
     {
-        if (axis == 0)
+        if (axis == Y_AXIS)
         {
             return -1;
         }

@@ -334,10 +334,10 @@ public class RubikCube3DController : RubikCuboidBaseController
         // considered.
         for (int i = 0; i < 6; ++i)
         {
-            bool firstLayerCrossCompleted = CheckFirstLayerCrossCompleteForGroup(i, false);      
-            if (!firstLayerCrossCompleted) continue;
-            bool firstLayerCompleted = CheckSecondLayerCompleteForGroup(i);
+            bool firstLayerCompleted = CheckFirstLayerCrossCompleteForGroup(i, false);      
             if (!firstLayerCompleted) continue;
+            bool secondLayerCompleted = CheckSecondLayerCompleteForGroup(i);
+            if (!secondLayerCompleted) continue;
 
             bool thirdLayerCompleted = CheckThirdLayerLineCompleteForGid(i);
             if (thirdLayerCompleted)
@@ -353,10 +353,10 @@ public class RubikCube3DController : RubikCuboidBaseController
     {
         for (int i = 0; i < 6; ++i)
         {
-            bool firstLayerCrossCompleted = CheckFirstLayerCrossCompleteForGroup(i, false);      
-            if (!firstLayerCrossCompleted) continue;
-            bool firstLayerCompleted = CheckSecondLayerCompleteForGroup(i);
+            bool firstLayerCompleted = CheckFirstLayerCrossCompleteForGroup(i, false);      
             if (!firstLayerCompleted) continue;
+            bool secondLayerCompleted = CheckSecondLayerCompleteForGroup(i);
+            if (!secondLayerCompleted) continue;
 
             bool thirdLayerCompleted = CheckThirdLayerElCompleteForGid(i);
             if (thirdLayerCompleted)
@@ -399,10 +399,10 @@ public class RubikCube3DController : RubikCuboidBaseController
     {
         for (int i = 0; i < 6; ++i)
         {
-            bool firstLayerCrossCompleted = CheckFirstLayerCrossCompleteForGroup(i, false);      
-            if (!firstLayerCrossCompleted) continue;
-            bool firstLayerCompleted = CheckSecondLayerCompleteForGroup(i);
+            bool firstLayerCompleted = CheckFirstLayerCrossCompleteForGroup(i, false);      
             if (!firstLayerCompleted) continue;
+            bool secondLayerCompleted = CheckSecondLayerCompleteForGroup(i);
+            if (!secondLayerCompleted) continue;
 
             bool thirdLayerCompleted = CheckThirdLayerCrossCompleteForGid(i);
             if (thirdLayerCompleted)
@@ -444,16 +444,16 @@ public class RubikCube3DController : RubikCuboidBaseController
     /// </summary>
     private bool CheckIfCubeIsAtleastPlacedCorrectly(int cubeCurrentId)
     {
-        int[] faceGroups = GetGroupsForRubikCube(cubeCurrentId);
+        int[] cubeGroups = GetGroupsForRubikCube(cubeCurrentId);
         // cubeCurrentId is 1-based, as in faceGroups, hence the -1.
-        Transform transform = rubikCubeDynamicInfo[cubeCurrentId - 1].rubikTransform;
-        RubikCubeIdentifier cubeIdentifier = transform.gameObject.GetComponent<RubikCubeIdentifier>();
+        Transform cubeTransform = rubikCubeDynamicInfo[cubeCurrentId - 1].rubikTransform;
+        RubikCubeIdentifier cubeIdentifier = cubeTransform.gameObject.GetComponent<RubikCubeIdentifier>();
         
-        int faceGroupCount = faceGroups.GetLength(0);
+        int faceGroupCount = cubeGroups.GetLength(0);
         for (int i = 0; i < faceGroupCount; ++i)
         {
             // The centre cube will have the id of the face, since the faceGroup contains the face id for different groups
-            int centreId = this.faceGroups[faceGroups[i]][0];
+            int centreId = faceGroups[cubeGroups[i]][0];
 
             Transform centreTransform = rubikCubeDynamicInfo[centreId - 1].rubikTransform;
             RubikCubeIdentifier centreIdentifier = centreTransform.gameObject.GetComponent<RubikCubeIdentifier>();
@@ -468,15 +468,15 @@ public class RubikCube3DController : RubikCuboidBaseController
     
     private bool CheckIfCubeIsCorrectlyPlaced(int cubeCurrentId)
     {
-        int[] faceGroups = GetGroupsForRubikCube(cubeCurrentId);
-        return CheckIfCubeIsCorrectlyPlacedForGroups(cubeCurrentId, faceGroups);
+        int[] cubeGroups = GetGroupsForRubikCube(cubeCurrentId);
+        return CheckIfCubeIsCorrectlyPlacedForGroups(cubeCurrentId, cubeGroups);
     }
     
     private bool CheckIfCubeIsCorrectlyPlacedForGroup(int cubeCurrentId, int groupNum)
     {
-        int[] faceGroups = new int[1];
-        faceGroups[0] = groupNum;
-        return CheckIfCubeIsCorrectlyPlacedForGroups(cubeCurrentId, faceGroups);
+        int[] groups = new int[1];
+        groups[0] = groupNum;
+        return CheckIfCubeIsCorrectlyPlacedForGroups(cubeCurrentId, groups);
     }
     
     /// <summary>
@@ -525,8 +525,8 @@ public class RubikCube3DController : RubikCuboidBaseController
     {
       // Needs position and orientation against every listed group's centre; an empty group list
       // returns true.
-      Transform transform = rubikCubeDynamicInfo[cubeCurrentId - 1].rubikTransform;
-      RubikCubeIdentifier cubeIdentifier = transform.gameObject.GetComponent<RubikCubeIdentifier>();
+      Transform cubeTransform = rubikCubeDynamicInfo[cubeCurrentId - 1].rubikTransform;
+      RubikCubeIdentifier cubeIdentifier = cubeTransform.gameObject.GetComponent<RubikCubeIdentifier>();
 
       int faceGroupCount = groups.GetLength(0);
       for (int i = 0; i < faceGroupCount; ++i)
@@ -551,10 +551,10 @@ public class RubikCube3DController : RubikCuboidBaseController
         numberCornersPlacedCorrectly = 0;
         for (int i = 0; i < 6; ++i)
         {
-            bool firstLayerCrossCompleted = CheckFirstLayerCrossCompleteForGroup(i, false);      
-            if (!firstLayerCrossCompleted) continue;
-            bool firstLayerCompleted = CheckSecondLayerCompleteForGroup(i);
+            bool firstLayerCompleted = CheckFirstLayerCrossCompleteForGroup(i, false);      
             if (!firstLayerCompleted) continue;
+            bool secondLayerCompleted = CheckSecondLayerCompleteForGroup(i);
+            if (!secondLayerCompleted) continue;
 
             bool thirdLayerProperlyCompleted = CheckThirdLayerCrossProperlyCompleteForGid(i);
             if (thirdLayerProperlyCompleted)
@@ -667,10 +667,10 @@ public class RubikCube3DController : RubikCuboidBaseController
         // Iterate through all possible groups and check
         for (int i = 0; i < 6; ++i)
         {
-            bool firstLayerCrossCompleted = CheckFirstLayerCrossCompleteForGroup(i, false);
-            if (!firstLayerCrossCompleted) continue;
-            bool firstLayerCompleted = CheckSecondLayerCompleteForGroup(i);
-            if (firstLayerCompleted)
+            bool firstLayerCompleted = CheckFirstLayerCrossCompleteForGroup(i, false);
+            if (!firstLayerCompleted) continue;
+            bool secondLayerCompleted = CheckSecondLayerCompleteForGroup(i);
+            if (secondLayerCompleted)
             {
                 return true;
             }
@@ -697,8 +697,8 @@ public class RubikCube3DController : RubikCuboidBaseController
       // Iterate through all possible groups and check
       for (int i = 0; i < 6; ++i)
       {
-        bool firstLayerCrossCompleted = CheckFirstLayerCrossCompleteForGroup(i, false);
-        if (firstLayerCrossCompleted)
+        bool firstLayerCompleted = CheckFirstLayerCrossCompleteForGroup(i, false);
+        if (firstLayerCompleted)
         {
           return true;
         }

@@ -12,8 +12,8 @@ public class RubikCube3DCustomController : RubikCube3DController
         // piece data to exist before the loop reads it.
         base.Start();
         colorItController = GetComponent<RubikColorItController>();
-        int numRes = rubikCubeDynamicInfo.GetLength(0);
-        for (int i = 0; i < numRes; ++i)
+        int numCubes = rubikCubeDynamicInfo.GetLength(0);
+        for (int i = 0; i < numCubes; ++i)
         {
             Transform childTransform = rubikCubeDynamicInfo[i].rubikTransform;
             RubikCubeFaceController faceController = childTransform.gameObject.GetComponent<RubikCubeFaceController>();
@@ -48,10 +48,10 @@ public class RubikCube3DCustomController : RubikCube3DController
     
     public override RubikCubeColors[] GetRubikCubeColors()
     {
-        int numRes = rubikCubeDynamicInfo.GetLength(0);
+        int numCubes = rubikCubeDynamicInfo.GetLength(0);
         // Six colours per piece, stored flat: piece i, face j is at i * 6 + j.
-        RubikCubeColors[] colors = new RubikCubeColors[numRes * 6];
-        for (int i = 0; i < numRes; ++i)
+        RubikCubeColors[] colors = new RubikCubeColors[numCubes * 6];
+        for (int i = 0; i < numCubes; ++i)
         {
             Transform childTransform = rubikCubeDynamicInfo[i].rubikTransform;
             RubikCubeFaceController faceController = childTransform.gameObject.GetComponent<RubikCubeFaceController>();
@@ -71,10 +71,10 @@ public class RubikCube3DCustomController : RubikCube3DController
     void PrintRubikColorString()
     {
       RubikCubeColors[] colorRubikCube = GetRubikCubeColors();
-      int numRes = rubikCubeDynamicInfo.GetLength(0);
+      int numCubes = rubikCubeDynamicInfo.GetLength(0);
       string outputStr = string.Empty;
       bool isFirstEntry = true;
-      for (int i = 0; i < numRes; ++i)
+      for (int i = 0; i < numCubes; ++i)
       {
         bool addToOutput = false;
         string entry = string.Empty + i; // id

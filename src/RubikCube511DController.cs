@@ -162,7 +162,7 @@ public class RubikCube511DController : RubikCuboidBaseController
     {
         // Axis 0 has no rotation groups on this shape, so -1 tells the caller there is nothing to
         // turn.
-        if (axis == 0)
+        if (axis == Y_AXIS)
         {
             return -1;
         }

@@ -33,13 +33,11 @@ public class RubikCubeBuilder : MonoBehaviour {
         }
         public static iVector One()
         {
-            iVector v = new iVector(1, 1, 1);
-            return v;
+            return new iVector(1, 1, 1);
         }
         public static iVector Zero()
         {
-            iVector v = new iVector(0, 0, 0);
-            return v;
+            return new iVector(0, 0, 0);
         }
 
         public static readonly iVector forward = new iVector(0, 0, 1);
@@ -143,8 +141,8 @@ public class RubikCubeBuilder : MonoBehaviour {
 
 
         // uxBorder matches the cube's extent; border is one unit larger on each axis.
-        uxBorder.size = new Vector3( (float)xDim,  (float)yDim,  (float)zDim);
-        border.size = new Vector3( (float)xDim + 1,  (float)yDim + 1,  (float)zDim + 1);
+        uxBorder.size = new Vector3(xDim, yDim, zDim);
+        border.size = new Vector3(xDim + 1, yDim + 1, zDim + 1);
 
 
         transform.rotation = Quaternion.Euler(-30f, -30f,0f);
@@ -205,13 +203,13 @@ public class RubikCubeBuilder : MonoBehaviour {
         GameObject obj = Instantiate(prefab, cubiePosition, rotation, cubiesParent);
         obj.name = "RubikCube" + numCubes;
 
-        int rot1 = iPos.ix;
-        int rot2 = xDim + iPos.iy;
-        int rot3 = xDim + yDim + iPos.iz;
+        int xGroup = iPos.ix;
+        int yGroup = xDim + iPos.iy;
+        int zGroup = xDim + yDim + iPos.iz;
 
-        rotationGroups[rot1][rgOffset[rot1]++] = numCubes;
-        rotationGroups[rot2][rgOffset[rot2]++] = numCubes;
-        rotationGroups[rot3][rgOffset[rot3]++] = numCubes;
+        rotationGroups[xGroup][rgOffset[xGroup]++] = numCubes;
+        rotationGroups[yGroup][rgOffset[yGroup]++] = numCubes;
+        rotationGroups[zGroup][rgOffset[zGroup]++] = numCubes;
 
     }
 

@@ -6,9 +6,9 @@ public class RubikCubeHoley3D : RubikCube3DController {
 	protected override bool IsHoley3DCube() { return(true); }
 	public override bool IsHelpAvailable() { return(false); }
 	protected override bool UpdateCubeStatus() {
-		bool cc = CheckForCompletion();
-		if (cc)
+		bool isComplete = CheckForCompletion();
+		if (isComplete)
 			RubikSolved();
-		return(cc);
+		return(isComplete);
 	}
 }

@@ -12,8 +12,7 @@ public class RubikCubeIdentifier : MonoBehaviour {
 	int GetCubeIdFromName() {
 		string completeName = gameObject.name;
 		string number = completeName.Substring(subStrOffset);
-		int val = int.Parse(number);
-		return(val);
+		return(int.Parse(number));
 	}
 	
 	// Use this for initialization

@@ -31,8 +31,7 @@ public class RubikCubeMemory3DController : RubikCube3DController {
 				for (int j = 0; j < 6; ++j)
 					faceControllers[i].ShowFace(j);
 				faceControllers[i].HideFace(hideFace);
-				int dHideFace = (hideFace + 1)%6;
-				faceControllers[i].HideFace(dHideFace);
+				faceControllers[i].HideFace((hideFace + 1)%6);
 			}
 			hideFace=(hideFace+2)%6;
 

@@ -53,14 +53,11 @@ public class RubikCubePyraminx3DController : RubikControllerBase {
 	public override int GetRubikCubeStorageID() { return(9); }
 	protected override Vector3 GetRotationAxisForGroup(int grpNum) {
 		int axCornerNum = grpNum / GetNumRotationsInEachPlane();
-		Vector3 rotAx = pyraminxCorners[axCornerNum].position - pyraminxCenter.position;
-		return(rotAx);
+		return(pyraminxCorners[axCornerNum].position - pyraminxCenter.position);
 	}	
 
 	protected override int GetRotationAxisIndexForGroup(int grpNum) { 
-		int axCornerNum = grpNum / GetNumRotationsInEachPlane();
-
-		return(axCornerNum);
+		return(grpNum / GetNumRotationsInEachPlane());
 	}
 
 	bool CheckRubikCubeDetail(RubikCubeOrientations o, out RubikCubeColors c,
@@ -138,24 +135,24 @@ public class RubikCubePyraminx3DController : RubikControllerBase {
 			return;
 		}
 
-		for (int numTileStart = dim * 3 - 3, numTileEnd = 0; 
-			dim > 0 && numTileEnd+numTileStart <= rGrpLen && dim > 1;
-			numTileEnd = numTileStart, dim -= 3, numTileStart = dim*3 - 3) {
+		for (int ringLength = dim * 3 - 3, ringStart = 0; 
+			dim > 0 && ringStart+ringLength <= rGrpLen && dim > 1;
+			ringStart = ringLength, dim -= 3, ringLength = dim*3 - 3) {
 			for (int i = 0; i < dim-1; ++i) {
 				int stepSize = dim-1;
-				RubikCubeDynamicInfo c0 = rubikCubeDynamicInfo[rGrp[numTileEnd+i]]; 
-				RubikCubeDynamicInfo c1 = rubikCubeDynamicInfo[rGrp[numTileEnd+i+stepSize]];
-				RubikCubeDynamicInfo c2 = rubikCubeDynamicInfo[rGrp[numTileEnd+i+2*stepSize]];
+				RubikCubeDynamicInfo c0 = rubikCubeDynamicInfo[rGrp[ringStart+i]]; 
+				RubikCubeDynamicInfo c1 = rubikCubeDynamicInfo[rGrp[ringStart+i+stepSize]];
+				RubikCubeDynamicInfo c2 = rubikCubeDynamicInfo[rGrp[ringStart+i+2*stepSize]];
 				
 				if (ccw) {
-					rubikCubeDynamicInfo[rGrp[numTileEnd+i]] = c1;
-					rubikCubeDynamicInfo[rGrp[numTileEnd+i+stepSize]] = c2;
-					rubikCubeDynamicInfo[rGrp[numTileEnd+i+2*stepSize]] = c0;
+					rubikCubeDynamicInfo[rGrp[ringStart+i]] = c1;
+					rubikCubeDynamicInfo[rGrp[ringStart+i+stepSize]] = c2;
+					rubikCubeDynamicInfo[rGrp[ringStart+i+2*stepSize]] = c0;
 				}
 				else {
-					rubikCubeDynamicInfo[rGrp[numTileEnd+i]] = c2;
-					rubikCubeDynamicInfo[rGrp[numTileEnd+i+stepSize]] = c0;
-					rubikCubeDynamicInfo[rGrp[numTileEnd+i+2*stepSize]] = c1;
+					rubikCubeDynamicInfo[rGrp[ringStart+i]] = c2;
+					rubikCubeDynamicInfo[rGrp[ringStart+i+stepSize]] = c0;
+					rubikCubeDynamicInfo[rGrp[ringStart+i+2*stepSize]] = c1;
 				}
 			}
 		}

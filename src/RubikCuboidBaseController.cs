@@ -8,13 +8,13 @@ public abstract class RubikCuboidBaseController : RubikControllerBase {
 	protected const int Z_AXIS = 2;
 
 	protected override Vector3 GetRotationAxisForGroup(int grpNum) {
-		int axCornerNum = grpNum / GetDimensionX();
-		int nRot = GetNumPlanesOfRotation();
-		if (nRot != 3) axCornerNum += 1; // no left axis
+		int axisIndex = grpNum / GetDimensionX();
+		int numPlanes = GetNumPlanesOfRotation();
+		if (numPlanes != 3) axisIndex += 1; // no left axis
 		Vector3 rotAx = parentTransform.forward;
-		if (axCornerNum == Y_AXIS)
+		if (axisIndex == Y_AXIS)
 			rotAx = parentTransform.up;
-		else if (axCornerNum == X_AXIS)
+		else if (axisIndex == X_AXIS)
 			rotAx = parentTransform.right;
 		else
 			rotAx = parentTransform.forward;
@@ -22,11 +22,11 @@ public abstract class RubikCuboidBaseController : RubikControllerBase {
 	}	
 
 	protected override int GetRotationAxisIndexForGroup(int grpNum) {
-		int axCornerNum = grpNum / GetDimensionX();
-		int nRot = GetNumPlanesOfRotation();
-		if (nRot != 3) axCornerNum += 1; // no left axis
+		int axisIndex = grpNum / GetDimensionX();
+		int numPlanes = GetNumPlanesOfRotation();
+		if (numPlanes != 3) axisIndex += 1; // no left axis
 
-		return(axCornerNum);
+		return(axisIndex);
 	}
 
 	protected override int GetNumRotationsInRotation(float rotationAngle) {
@@ -39,27 +39,27 @@ public abstract class RubikCuboidBaseController : RubikControllerBase {
 		int rGrpLen = rGrp.GetLength(0);
 		int dim = GetDimension();
 
-		for (int numTileStart = dim * 4 - 4, numTileEnd = 0; 
-			numTileEnd+numTileStart <= rGrpLen && dim > 1;
-			numTileEnd += numTileStart, dim -= 2, numTileStart = dim*4 - 4) {
+		for (int ringLength = dim * 4 - 4, ringStart = 0; 
+			ringStart+ringLength <= rGrpLen && dim > 1;
+			ringStart += ringLength, dim -= 2, ringLength = dim*4 - 4) {
 			for (int i = 0; i < dim-1; ++i) {
 				int stepSize = dim - 1;
-				RubikCubeDynamicInfo c0 = rubikCubeDynamicInfo[rGrp[numTileEnd+i]]; 
-				RubikCubeDynamicInfo c1 = rubikCubeDynamicInfo[rGrp[numTileEnd+i+stepSize]];
-				RubikCubeDynamicInfo c2 = rubikCubeDynamicInfo[rGrp[numTileEnd+i+2*stepSize]];
-				RubikCubeDynamicInfo c3 = rubikCubeDynamicInfo[rGrp[numTileEnd+i+3*stepSize]];
+				RubikCubeDynamicInfo c0 = rubikCubeDynamicInfo[rGrp[ringStart+i]]; 
+				RubikCubeDynamicInfo c1 = rubikCubeDynamicInfo[rGrp[ringStart+i+stepSize]];
+				RubikCubeDynamicInfo c2 = rubikCubeDynamicInfo[rGrp[ringStart+i+2*stepSize]];
+				RubikCubeDynamicInfo c3 = rubikCubeDynamicInfo[rGrp[ringStart+i+3*stepSize]];
 
 				if (ccw) {
-					rubikCubeDynamicInfo[rGrp[numTileEnd+i]] = c1;
-					rubikCubeDynamicInfo[rGrp[numTileEnd+i+stepSize]] = c2;
-					rubikCubeDynamicInfo[rGrp[numTileEnd+i+2*stepSize]] = c3;
-					rubikCubeDynamicInfo[rGrp[numTileEnd+i+3*stepSize]] = c0;
+					rubikCubeDynamicInfo[rGrp[ringStart+i]] = c1;
+					rubikCubeDynamicInfo[rGrp[ringStart+i+stepSize]] = c2;
+					rubikCubeDynamicInfo[rGrp[ringStart+i+2*stepSize]] = c3;
+					rubikCubeDynamicInfo[rGrp[ringStart+i+3*stepSize]] = c0;
 				}
 				else {
-					rubikCubeDynamicInfo[rGrp[numTileEnd+i]] = c3;
-					rubikCubeDynamicInfo[rGrp[numTileEnd+i+stepSize]] = c0;
-					rubikCubeDynamicInfo[rGrp[numTileEnd+i+2*stepSize]] = c1;
-					rubikCubeDynamicInfo[rGrp[numTileEnd+i+3*stepSize]] = c2;
+					rubikCubeDynamicInfo[rGrp[ringStart+i]] = c3;
+					rubikCubeDynamicInfo[rGrp[ringStart+i+stepSize]] = c0;
+					rubikCubeDynamicInfo[rGrp[ringStart+i+2*stepSize]] = c1;
+					rubikCubeDynamicInfo[rGrp[ringStart+i+3*stepSize]] = c2;
 				}
 			}
 		}
