@@ -21,8 +21,6 @@ public class RubikBestTimeRowController : MonoBehaviour
             formattedTime = " - ";
         }
 
-        string finalString =string.Empty+rowNum+".   "+formattedTime;
-
-        timeTextField.text = finalString;
+        timeTextField.text = string.Empty+rowNum+".   "+formattedTime;
     }
 }

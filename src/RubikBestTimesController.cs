@@ -39,12 +39,12 @@ public class RubikBestTimesController : MonoBehaviour
         }
         rubikCubeImage.sprite = rubikImages[rubikImageIndex];
 
-        int n = fastestTimes.bestTimes.GetLength(0);
+        int numTimes = fastestTimes.bestTimes.GetLength(0);
         // A mismatch is only logged; if there are fewer times than rows, the loop below goes out
         // of range.
-        if (numRows != n)
+        if (numRows != numTimes)
         {
-            Debug.Log("Number of rows not equal to number of fastest times: (" + numRows + " , " + n + ")");
+            Debug.Log("Number of rows not equal to number of fastest times: (" + numRows + " , " + numTimes + ")");
         }
 
         float averageTime = 0;

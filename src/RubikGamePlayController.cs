@@ -38,7 +38,7 @@ public class RubikGamePlayController : MonoBehaviour , IGameCenterInterface , IR
 	public GameObject levelCanvas;
 	private int levelNumShuffles = 0;
 	private bool levelFreePlay;
-	private RubikCubeState levelRubikCubeState1 = null;
+	private RubikCubeState levelRubikCubeState = null;
 	private RubikDimension activeDimension;
 	private RubikDimension probableActiveDimension;
 	
@@ -291,10 +291,10 @@ public class RubikGamePlayController : MonoBehaviour , IGameCenterInterface , IR
 		RubikDimension rubikDimension = RubikDimension.Rubik3D;
 		if (isCustomCubeLevel) {
 			rubikDimension = RubikDimension.Rubik3DCustom;
-		} else if (levelRubikCubeState1 == null) {
+		} else if (levelRubikCubeState == null) {
 			rubikDimension = (RubikDimension) PlayerPrefs.GetInt("RubikActiveDimension",(int)RubikDimension.Rubik3D);
 		} else {
-			rubikDimension = GetRubikDimensionForCubeState(levelRubikCubeState1);
+			rubikDimension = GetRubikDimensionForCubeState(levelRubikCubeState);
 		}
 		bool premiumLevel = IsDimensionPremium(rubikDimension);
 		ChangeRubikCube(rubikDimension, premiumLevel);
@@ -356,7 +356,7 @@ public class RubikGamePlayController : MonoBehaviour , IGameCenterInterface , IR
                     break;
                 }
                 if (!showingAds && uiController.IsOverlayPanelShown() && uiController.IsAdContainerPanelActive()) {
-                    ShowBannerAds1();
+                    ShowBannerAds();
                 } else if (showingAds) {
                     if (!uiController.IsOverlayPanelShown() || !uiController.IsAdContainerPanelActive()) {
                         HideBannerAds();
@@ -366,7 +366,7 @@ public class RubikGamePlayController : MonoBehaviour , IGameCenterInterface , IR
         }
     }	
 	
-	private void ShowBannerAds1() {
+	private void ShowBannerAds() {
 		RubikGameController.GetInstance().ShowBannerAd1();
 		showingAds = true;
 	}
@@ -443,9 +443,9 @@ public class RubikGamePlayController : MonoBehaviour , IGameCenterInterface , IR
 	public bool isRestoringZoom = false;
 	private Vector3 originalCamPosition;
 	public void MoveCamera(float disp) {
-		Transform transform = Camera.main.transform;
-		Vector3 camPosition = transform.forward * disp;
-		transform.Translate(camPosition, Space.World);
+		Transform cameraTransform = Camera.main.transform;
+		Vector3 translation = cameraTransform.forward * disp;
+		cameraTransform.Translate(translation, Space.World);
 	}
 	
 	public void SaveCameraDisplacement(float disp) {
@@ -486,12 +486,12 @@ public class RubikGamePlayController : MonoBehaviour , IGameCenterInterface , IR
 		RenderTexture rt = new RenderTexture(resX, resY, 24);
 		cam.targetTexture = rt;
 		
-		int _resX = resX - (int) (0.5f * resX);
-		if (_resX > 512) {
+		int shotSize = resX - (int) (0.5f * resX);
+		if (shotSize > 512) {
 			resX = 512;
 		}
-		int diffX = resX - _resX;	
-		resX = _resX;
+		int diffX = resX - shotSize;	
+		resX = shotSize;
 		
 		Texture2D screenShot = new Texture2D(resX, resX, TextureFormat.RGB24, false);
 		cam.Render();
@@ -524,8 +524,7 @@ public class RubikGamePlayController : MonoBehaviour , IGameCenterInterface , IR
 	}
 	
 	private string GetHelpStringForIndex(int index) {
-		string helpString = String.Empty;
-		return helpString;
+		return String.Empty;
 	}
 	
 	public void HelpPressed() {
@@ -690,8 +689,8 @@ public class RubikGamePlayController : MonoBehaviour , IGameCenterInterface , IR
 			
 			if (levelInfoValid) {
 				RubikCubeState rubikCubeState = null;
-				if (levelRubikCubeState1 != null) {
-					rubikCubeState = new RubikCubeState(levelRubikCubeState1);
+				if (levelRubikCubeState != null) {
+					rubikCubeState = new RubikCubeState(levelRubikCubeState);
 				}
 				activeController.SetLevelInfo(levelNumShuffles, levelFreePlay , isLeaderboardLevel , rubikCubeState, rubikCubeColors , isCustomCubeLevel , isFriedrichLevel , fredriechLevelIndex);
 			}
@@ -707,7 +706,7 @@ public class RubikGamePlayController : MonoBehaviour , IGameCenterInterface , IR
     }
 	
 	private void SetLevelRubikCubeState(RubikCubeState _levelRubikCubeState) {
-		levelRubikCubeState1 = _levelRubikCubeState;
+		levelRubikCubeState = _levelRubikCubeState;
 	}
 	
 	private void UpdateFastestTimes() {
@@ -730,10 +729,10 @@ public class RubikGamePlayController : MonoBehaviour , IGameCenterInterface , IR
 		}
 		
 		yield return null;
-		GameObject p = InstantiateRubikCube(prefab);
+		GameObject cubeObject = InstantiateRubikCube(prefab);
 		if (isCustomCubeLevel) {
-			colorItController = p.GetComponent<RubikColorItController>();
-			rubikCustomController = p.GetComponent<RubikCube3DCustomController>();
+			colorItController = cubeObject.GetComponent<RubikColorItController>();
+			rubikCustomController = cubeObject.GetComponent<RubikCube3DCustomController>();
 			if (isCheckPointed || isCustomCubeColorDone) {
 				CustomCubeColorDone();
 			}
@@ -751,8 +750,7 @@ public class RubikGamePlayController : MonoBehaviour , IGameCenterInterface , IR
 			PlayerPrefs.Save();
 		}
 		activeDimension = rubikDimension;
-		GameObject prefab = GetRubikPrefabFromDimension(rubikDimension);
-		activePrefab = prefab;
+		activePrefab = GetRubikPrefabFromDimension(rubikDimension);
 		ResetTimer();
 		ResetRubikCube(false);
 		SetUIForDimension(rubikDimension);
@@ -1027,9 +1025,8 @@ public class RubikGamePlayController : MonoBehaviour , IGameCenterInterface , IR
 		if (!isNewRecord) {
 			return;
 		}
-		int elevenMillionSeconds = 10000;
-		elevenMillionSeconds = 1000;
-		long scoreToReport = (long)(numSecondsElapsed * elevenMillionSeconds);
+		int millisecondsPerSecond = 1000;
+		long scoreToReport = (long)(numSecondsElapsed * millisecondsPerSecond);
 		int storageID = activeController.GetRubikCubeStorageID();
 		gameCenterController.ReportScore(scoreToReport, storageID);
 		StopTimer();
@@ -1058,8 +1055,7 @@ public class RubikGamePlayController : MonoBehaviour , IGameCenterInterface , IR
 			return;
 		}
 		RubikGameController rController = RubikGameController.GetInstance();
-		int elevenMillionSeconds = 10000;
-		elevenMillionSeconds = 1000;
+		int millisecondsPerSecond = 1000;
 		
 		for (int i = 0; i < 10; ++i) {
 			RubikFastestTimes fastestTimeSheet = rController.GetFastestTimesForCube(i);
@@ -1067,7 +1063,7 @@ public class RubikGamePlayController : MonoBehaviour , IGameCenterInterface , IR
 			if (fastestTime == -1) {
 				continue;
 			}
-			long scoreToReport = (long)(fastestTime * elevenMillionSeconds);
+			long scoreToReport = (long)(fastestTime * millisecondsPerSecond);
 			int storageID = i;
 			if (i == 0) {
 				storageID = 1;
@@ -1269,8 +1265,8 @@ public class RubikGamePlayController : MonoBehaviour , IGameCenterInterface , IR
 		showingNotationsPanel = true;
 	}
 	
-	public void RubikCubeFaceRotation(string i) {
-		activeController.RotateForRubikNotation(i);
+	public void RubikCubeFaceRotation(string notation) {
+		activeController.RotateForRubikNotation(notation);
 		uiController.RubikHideNotationList(false);
 	}
 	
@@ -1279,8 +1275,7 @@ public class RubikGamePlayController : MonoBehaviour , IGameCenterInterface , IR
 	}
 	
 	IEnumerator _ProcessNotationComplete(){
-		WaitForSeconds ws = new WaitForSeconds(0.2f);
-		yield return ws;
+		yield return new WaitForSeconds(0.2f);
 		uiController.RubikDisplayNotationsList();
 	}
 	
@@ -1301,14 +1296,14 @@ public class RubikGamePlayController : MonoBehaviour , IGameCenterInterface , IR
 	}
 	
 	private void DumpCubeState() {
-		RubikCubeState cState = levelRubikCubeState1;
+		RubikCubeState cState = levelRubikCubeState;
 		Debug.Log("PlyCon Dump");
-		int faces = 27;
+		int numCubes = 27;
 		
 		string dump = String.Empty;
-		for (int i = 0; i < faces; ++i) {
-			int numCubesPerFace = cState.rubikCubeDetails[i].GetLength(0);
-			for (int j = 0; j < numCubesPerFace; ++j) {
+		for (int i = 0; i < numCubes; ++i) {
+			int numColors = cState.rubikCubeDetails[i].GetLength(0);
+			for (int j = 0; j < numColors; ++j) {
 				dump += cState.rubikCubeDetails[i][j].color + "," + cState.rubikCubeDetails[i][j].orientation +",";
 			}
 		}

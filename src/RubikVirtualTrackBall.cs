@@ -181,9 +181,6 @@ public class RubikVirtualTrackBall : MonoBehaviour
                 int fingerId1 = Input.GetTouch(0).fingerId;
                 int fingerId2 = Input.GetTouch(1).fingerId;
 
-                Vector2 pv1 = Input.GetTouch(0).position;
-                Vector2 pv2 = Input.GetTouch(1).position;
-
                 float initialDistance = 0;
                 float currentDistance = 0;
                 Vector2 initialVector = Vector2.zero;
@@ -215,18 +212,17 @@ public class RubikVirtualTrackBall : MonoBehaviour
                     {
                         // Unsigned angle from 0 to 180. The turn direction comes from the cross
                         // product below.
-                        float _angle = Vector2.Angle(currentVector, initialVector);
-                        float angle = _angle * rotationSpeed * Time.deltaTime;
+                        float rawAngle = Vector2.Angle(currentVector, initialVector);
+                        float angle = rawAngle * rotationSpeed * Time.deltaTime;
 
-                        float _distanceToMove = (currentDistance - initialDistance);
-                        float distanceToMove = _distanceToMove * cameraSpeed * Time.deltaTime;
+                        float rawDistance = (currentDistance - initialDistance);
+                        float distanceToMove = rawDistance * cameraSpeed * Time.deltaTime;
 
-                        float absDistance = Mathf.Abs(_distanceToMove);
+                        float absDistance = Mathf.Abs(rawDistance);
 
-                        float sum = _angle + absDistance;
+                        float sum = rawAngle + absDistance;
 
-                        if (gamePlayController.IsZoomEnabled()
-                           )
+                        if (gamePlayController.IsZoomEnabled())
                         {
                             didDetermineGesture = true;
                             isRotation = false;

@@ -3,9 +3,6 @@ internal enum EnvironmentLayers {
     RobotConfigurationWheels = 14
 }
 
-/// <summary>
-/// Members number from zero in declaration order; reordering changes stored values.
-/// </summary>
 internal enum WelmeFenActiveComponent {
 	WelmeFenTriSensor,
 	WelmeFenWheels,
