@@ -1,10 +1,8 @@
 using UnityEngine;
 
-#region Dynamic Info
 public class RubikCubeDynamicInfo
 {
     public Transform rubikTransform;
     public RubikCubeIdentifier rubikIdentifier;
 }
 
-#endregion

@@ -4,8 +4,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 public class RubikCubeUtility {
 	public static byte[] ReadAllBytesFromFile(string filePath) {
-		byte[] fileData = System.IO.File.ReadAllBytes(filePath);
-		return(fileData);
+		return(System.IO.File.ReadAllBytes(filePath));
 	}
 	public static void WriteAllBytesToFile(string filePath, byte[] byteData) {
 		System.IO.File.WriteAllBytes(filePath, byteData);
@@ -19,8 +18,7 @@ public class RubikCubeUtility {
 
 	public static Texture2D GetTexture2DFromFile(string fileName) {
 		byte[] imageData = ReadAllBytesFromFile(fileName);
-		Texture2D tex2d = GetTextureFromBytes(imageData);
-		return(tex2d);
+		return(GetTextureFromBytes(imageData));
 	}
 	public static Sprite GetSpriteFromTexture(Texture2D tex2d) {
 		int pxWidth = tex2d.width;
@@ -29,8 +27,7 @@ public class RubikCubeUtility {
 		pxMin = (int)(pxMin * 0.8f);
 		int pxStartW = (pxWidth - pxMin)/2;
 		int pxStartH = (pxHeight - pxMin)/2;
-		Sprite sprite = Sprite.Create(tex2d,new Rect(pxStartW,pxStartH,pxMin,pxMin),new Vector2(0.5f,0.5f));
-		return(sprite);
+		return(Sprite.Create(tex2d,new Rect(pxStartW,pxStartH,pxMin,pxMin),new Vector2(0.5f,0.5f)));
 	}
 	public static Texture2D GetTextureFromBytes(byte[] imageData) {
 		Texture2D tex2d = new Texture2D(2,2);
@@ -41,17 +38,17 @@ public class RubikCubeUtility {
 		if (!File.Exists(filePath)) {
 			return(null);
 		}
-		BinaryFormatter b = new BinaryFormatter();
-		using (FileStream f = File.Open(filePath,FileMode.OpenOrCreate)) {
-			return(b.Deserialize(f));
+		BinaryFormatter bf = new BinaryFormatter();
+		using (FileStream file = File.Open(filePath,FileMode.OpenOrCreate)) {
+			return(bf.Deserialize(file));
 		}
 	}
 
 	public static void SaveDataInFile(object graph, string path) {
-		BinaryFormatter b = new BinaryFormatter();
-		FileStream f = File.Open(path, FileMode.OpenOrCreate);
-		b.Serialize(f, graph);
-		f.Close();
+		BinaryFormatter bf = new BinaryFormatter();
+		FileStream file = File.Open(path, FileMode.OpenOrCreate);
+		bf.Serialize(file, graph);
+		file.Close();
 	}
 
 }

@@ -168,7 +168,7 @@ public class RubikGameController : MonoBehaviour, IAPPurchaseListener {
     public RubikSmartLocalization rubikSmartLocalization;
 
     public void RubikFridrichMenuInfoInvalidate() {
-        rubikFridrichMenuInfo.scrollOffset = new Vector3(1f, 1f);
+        rubikFridrichMenuInfo.scrollOffset = new Vector2(1f, 1f);
         rubikFridrichMenuInfo.sectionId = -1;
         rubikFridrichMenuInfo.pageNum = -1;
     }
@@ -332,7 +332,7 @@ public class RubikGameController : MonoBehaviour, IAPPurchaseListener {
         lastLoadedLevel = currentLevel;
         currentLevel = level;
 
-        if ((instance != this)) {
+        if (instance != this) {
             return;
         }
 
@@ -500,9 +500,8 @@ public class RubikGameController : MonoBehaviour, IAPPurchaseListener {
 
     // true if an update occured
     public bool UpdateLevelInfos(float seconds, int moves, bool isLeaderboardLevel, out bool isTimeUpdated) {
-        int offsetAdd = 0;
         isTimeUpdated = false;
-        int levelInfoIndex = offsetAdd + selectedLevelInfo.levelNum;
+        int levelInfoIndex = selectedLevelInfo.levelNum;
 
         if (rubikUserInfo == null) {
             Debug.Log("Rubik userinfo is NULL");
@@ -545,32 +544,28 @@ public class RubikGameController : MonoBehaviour, IAPPurchaseListener {
     }
 
     public void UpdateLevelRubikCubeState(RubikCubeState rState, int dimension) {
-        int dimSkew = dimension;
-
         if (!selectedLevelInfo.isCheckPoint && !selectedLevelInfo.isLeaderboardLevel && !selectedLevelInfo.isCustomCube) {
             // save the current state
-            rubikUserInfo.userLevelInfo[selectedLevelInfo.levelNum + dimSkew].levelRubikCubeState = rState;
+            rubikUserInfo.userLevelInfo[selectedLevelInfo.levelNum + dimension].levelRubikCubeState = rState;
             SaveRubikUserInfo();
         }
     }
 
     public RubikCubeState GetRubikCubeState(int dimension) {
-        int dimSkew = dimension;
-
         if (!selectedLevelInfo.isCheckPoint) {
-            return rubikUserInfo.userLevelInfo[selectedLevelInfo.levelNum + dimSkew].levelRubikCubeState;
+            return rubikUserInfo.userLevelInfo[selectedLevelInfo.levelNum + dimension].levelRubikCubeState;
         } else {
             return null;
         }
     }
 
     private RubikUserInfo CreateInitialUserInfo() {
-        RubikUserInfo rubikUserInfo = new RubikUserInfo();
-        rubikUserInfo.userLevelInfo = new RubikUserLevelInfo[numLevels];
+        RubikUserInfo userInfo = new RubikUserInfo();
+        userInfo.userLevelInfo = new RubikUserLevelInfo[numLevels];
         for (int i = 0; i < numLevels; i++) {
-            rubikUserInfo.userLevelInfo[i] = new RubikUserLevelInfo(0.0f, 0.0f, 0);
+            userInfo.userLevelInfo[i] = new RubikUserLevelInfo(0.0f, 0.0f, 0);
         }
-        return rubikUserInfo;
+        return userInfo;
     }
 
     private RubikFastestTimesAllDim CreateInitialFastestTimeInfo() {
@@ -590,15 +585,15 @@ public class RubikGameController : MonoBehaviour, IAPPurchaseListener {
         inAppAdInfo.numberOfAds = 2;
         inAppAdInfo.allInAppAdInfo = new RubikInAppAdInfo[2];
 
-        RubikInAppAdInfo bannerInfo = new RubikInAppAdInfo(1, "Try out 2048 Blaze",
+        RubikInAppAdInfo bannerInfo = new RubikInAppAdInfo((int) RubikBannerType.RubikBannerTypeSelfAd, "Try out 2048 Blaze",
             null, "market://details?id=com.dalvaren.android2048blaze", 0,
             0, "Tap to download");
         inAppAdInfo.allInAppAdInfo[0] = bannerInfo;
 
-        bannerInfo = new RubikInAppAdInfo(0, "Enjoying Rubik Cube?",
+        bannerInfo = new RubikInAppAdInfo((int) RubikBannerType.RubikBannerTypeRateMe, "Enjoying Rubik Cube?",
             null, "", 1,
             0, "Tap to write a review");
-        inAppAdInfo.allInAppAdInfo[1] = bannerInfo;
+        inAppAdInfo.allInAppAdInfo[rateMeAdBannerIndex] = bannerInfo;
 
         return inAppAdInfo;
     }
@@ -704,20 +699,17 @@ public class RubikGameController : MonoBehaviour, IAPPurchaseListener {
 
     public string ScreenShotFilePathForInternetID(string internetId) {
         string fileName = RubikCubeStateFileName(0) + "_" + internetId+ ".png";
-        string screenShotFileName = rubikStateScreenShotsPath + fileName;
-        return screenShotFileName;
+        return rubikStateScreenShotsPath + fileName;
     }
 
     public string RubikStateFilePathForInternetId(string internetId) {
         string fileName = RubikCubeStateFileName(0) + "_" + internetId + ".dat";
-        string rFilePath = rubikStatesPath + fileName;
-        return rFilePath;
+        return rubikStatesPath + fileName;
     }
 
     public string UserCheckPointPath(string internetId) {
         string fileName = RubikCubeStateFileName(0) + "_" + internetId + ".dat";
-        string uFilePath = rubikCheckPointPath + fileName;
-        return uFilePath;
+        return rubikCheckPointPath + fileName;
     }
 
     public void RateAppTapped() {
@@ -886,32 +878,32 @@ public class RubikGameController : MonoBehaviour, IAPPurchaseListener {
     }
 
     private void RubikOptimizeCheckPoint() {
-        int optm = PlayerPrefs.GetInt(rubikCheckForCheckpointOptimizationKey, 0);
-        if (optm != 0) {
+        int optimizationDone = PlayerPrefs.GetInt(rubikCheckForCheckpointOptimizationKey, 0);
+        if (optimizationDone != 0) {
             return;
         }
         uiController.ShowOptimizingpanel();
 
         RubikCubeUserCheckPoint[] chkpoints = GetInstance().GetAllCheckPoints();
-        foreach (RubikCubeUserCheckPoint ccp in chkpoints) {
-            string file = GetScreenShotPath(ccp.GetScreenShotName());
+        foreach (RubikCubeUserCheckPoint checkPoint in chkpoints) {
+            string file = GetScreenShotPath(checkPoint.GetScreenShotName());
 
             Texture2D tex = RubikCubeUtility.GetTexture2DFromFile(file);
-            int rres = tex.width;
-            int ires = tex.height;
-            if (rres > ires) {
-                ires = rres;
+            int texWidth = tex.width;
+            int squareSize = tex.height;
+            if (texWidth > squareSize) {
+                squareSize = texWidth;
             }
-            Debug.Log("Orig resX: " + ires);
-            int rad = ires - (int) (0.5f * ires);
-            int offsetY = ires - rad;
-            ires = rad; 
-            Debug.Log("ResX: " + ires);
+            Debug.Log("Orig resX: " + squareSize);
+            int halfSize = squareSize - (int) (0.5f * squareSize);
+            int offsetY = squareSize - halfSize;
+            squareSize = halfSize; 
+            Debug.Log("ResX: " + squareSize);
 
             Sprite squareSprite = Sprite.Create(tex,
-                new Rect(((int) ((rres - ires) * 0.5f)), (int) (offsetY * 0.5), ires, ires), new Vector2(0.5f, 0.5f));
+                new Rect(((int) ((texWidth - squareSize) * 0.5f)), (int) (offsetY * 0.5), squareSize, squareSize), new Vector2(0.5f, 0.5f));
             Texture2D tex2 = squareSprite.texture;
-            tex2.Resize(ires, ires);
+            tex2.Resize(squareSize, squareSize);
             tex2.Apply();
             byte[] texBytes = tex2.EncodeToPNG();
             Debug.Log("Saving to: " + file);
@@ -1017,7 +1009,7 @@ public class RubikGameController : MonoBehaviour, IAPPurchaseListener {
     private IEnumerator StartDisableBannerSequence(int duration = 600) {
         HideBannerView();
 
-        yield return new WaitForSeconds((float) duration);
+        yield return new WaitForSeconds(duration);
 
         ShowBannerViewIfRequired();
 

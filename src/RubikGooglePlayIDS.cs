@@ -14,9 +14,6 @@ public static class RubikGooglePlayIDS
     public const string leaderboard_3x3x3 = "LEADERBOARD_3X3X3_ID";
     public const string achievement_intermediate_3x3x3 = "ACHIEVEMENT_INTERMEDIATE_3X3X3_ID";
     public const string leaderboard_5x5x5 = "LEADERBOARD_5X5X5_ID";
-    /// <summary>
-    /// A separate leaderboard from leaderboard_floppy_slice, with its own id.
-    /// </summary>
     public const string leaderboard_floppy_slice_old = "LEADERBOARD_FLOPPY_SLICE_OLD_ID";
     public const string leaderboard_holey_3d = "LEADERBOARD_HOLEY_3D_ID";
     public const string leaderboard_big_slice_old = "LEADERBOARD_BIG_SLICE_OLD_ID";

@@ -13,9 +13,7 @@ public class RubikInAppAdInfo{
     //Banner link. If user clicks on the banner it should take them here.
     public string bannerTargetLink;
     
-    /// <summary>
-    /// Stored as given; nothing in this class reads it.
-    /// </summary>
+    //Index of the banner image in RubikGameController.inAppImages
     public int bannerImageIndex;
 
     //Number of times a user can interact with banner before it goes away.

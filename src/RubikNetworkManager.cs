@@ -78,7 +78,7 @@ public class RubikNetworkManager : MonoBehaviour {
         RubikCubeUtility.WriteAllBytesToFile(gameController.ColorsPathNameFromRubikStateFile(statePath), colors);
         RubikCubeUtility.WriteAllBytesToFile(screenShotPath, screenShot);
 
-        string name = id;
+        string checkPointName = id;
         if (checkPoint != null) {
             string sharedPath = Path.Combine(Application.persistentDataPath, "SharedCheckPoint.tmp");
             RubikCubeUtility.WriteAllBytesToFile(sharedPath, checkPoint);
@@ -90,11 +90,11 @@ public class RubikNetworkManager : MonoBehaviour {
             }
             File.Delete(sharedPath);
             if (shared != null && !string.IsNullOrEmpty(shared.checkPointName)) {
-                name = shared.checkPointName;
+                checkPointName = shared.checkPointName;
             }
         }
 
-        RubikCubeUserCheckPoint cp = new RubikCubeUserCheckPoint(name, statePath, Path.GetFileName(screenShotPath), selfPath, id);
+        RubikCubeUserCheckPoint cp = new RubikCubeUserCheckPoint(checkPointName, statePath, Path.GetFileName(screenShotPath), selfPath, id);
         gameController.SaveDataInFile(cp, selfPath);
         gameController.RefreshCheckPointInformation();
         Debug.Log("GetCheckPoint: added check point " + id);

@@ -1,4 +1,3 @@
-#region Tutorial Info
 public class RubikTutorialInfo
 {
     public string name;
@@ -29,4 +28,3 @@ public class RubikTutorialInfo
     }
 }
 
-#endregion

@@ -9,13 +9,12 @@ public class RubikUserLevelInfo {
 	
 	
 		/// <summary>
-		/// Stores the tries argument in numSuccess and leaves numMoves at zero; the level's cube
-		/// state starts out null.
+		/// Leaves numMoves at zero; the level's cube state starts out null.
 		/// </summary>
-		public RubikUserLevelInfo(float _bestTime, float _totalTime, int _numTries){
+		public RubikUserLevelInfo(float _bestTime, float _totalTime, int _numSuccess){
 			bestTime = _bestTime;
 			totalTime = _totalTime;
-			numSuccess = _numTries;
+			numSuccess = _numSuccess;
 			levelRubikCubeState = null;
 		}
 	
