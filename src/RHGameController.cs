@@ -12,9 +12,9 @@ public class RHGameController : MonoBehaviour
 	int[] topRingSpheres;
 	int[] bottomRingSpheres;
 	int[] bottomCommon;
-	int ibc;
+	int bottomCommonIndex;
 	int[] topCommon;
-	int itc;
+	int topCommonIndex;
 	
 
 	public GameObject redSpherePrefab;
@@ -59,9 +59,9 @@ public class RHGameController : MonoBehaviour
 		StartCoroutine (StartDrawingSpheres());
 	}
 
-	void AddSpheretoList(GameObject g, bool bottom, bool top)
+	void AddSpheretoList(GameObject sphere, bool bottom, bool top)
 	{
-		listOfAllSpheres [sphereNum] = g;
+		listOfAllSpheres [sphereNum] = sphere;
 		if (bottom) {
 			bottomRingSpheres [bottomSphereNum] = sphereNum;
 			bottomSphereNum++;
@@ -74,10 +74,10 @@ public class RHGameController : MonoBehaviour
 		if (bottom && top) {
 			// Stores ring slot positions, not sphere indices, so both rings can find the shared
 			// sphere after a turn.
-			bottomCommon[ibc] = bottomSphereNum-1;
-			topCommon[itc] = topSphereNum-1;
-			ibc++;
-			itc++;
+			bottomCommon[bottomCommonIndex] = bottomSphereNum-1;
+			topCommon[topCommonIndex] = topSphereNum-1;
+			bottomCommonIndex++;
+			topCommonIndex++;
 		}
 		sphereNum++;
 	}
@@ -92,41 +92,39 @@ public class RHGameController : MonoBehaviour
 
 	IEnumerator StartDrawingSpheres()
 	{
-		WaitForSeconds ws = null;
 		     // Bottom Ring
 
 		Vector3 bottomSphereTopPos = bottomSphereCenter.position + new Vector3(0,radius,0);
 		Instantiate (whiteSpherePrefab, bottomSphereCenter.position, Quaternion.identity);
 
-		// Spheres are 18 degrees apart, so 20 slots make a full circle; only 19 are filled per
-		// ring, and the twentieth slot stays 0.
+		// Spheres are 18 degrees apart, so 20 slots make a full circle; each ring draws 19 spheres of
+		// its own and shares one of the other ring's.
 		float currentAngle = -27f;
-		int spNum = 0;
 
 		//Type1:0-9
 		for(int ind = 0; ind < 10; ind++) 
 		{
-			GameObject g = Instantiate (redSpherePrefab, bottomSphereTopPos, Quaternion.identity) as GameObject;
-			g.transform.RotateAround(bottomSphereCenter.position, -Vector3.forward, currentAngle);
+			GameObject sphere = Instantiate (redSpherePrefab, bottomSphereTopPos, Quaternion.identity) as GameObject;
+			sphere.transform.RotateAround(bottomSphereCenter.position, -Vector3.forward, currentAngle);
 			// The fifth red sphere (angle 45 degrees) is also on the top ring because the centres
 			// are radius times root two apart.
 			if (ind == 4) {
-				AddSpheretoList (g, true, true);
+				AddSpheretoList (sphere, true, true);
 			} else {
-				AddSpheretoList (g, true, false);
+				AddSpheretoList (sphere, true, false);
 			}
 			currentAngle += 18f;
-			yield return ws;
+			yield return null;
 		}
 
 		// Type2 10-18
 		for(int ind = 0; ind < 9; ind++) 
 		{
-			GameObject g = Instantiate (blueSpherePrefab, bottomSphereTopPos, Quaternion.identity) as GameObject;
-			g.transform.RotateAround(bottomSphereCenter.position, -Vector3.forward, currentAngle);
-			AddSpheretoList (g, true, false);
+			GameObject sphere = Instantiate (blueSpherePrefab, bottomSphereTopPos, Quaternion.identity) as GameObject;
+			sphere.transform.RotateAround(bottomSphereCenter.position, -Vector3.forward, currentAngle);
+			AddSpheretoList (sphere, true, false);
 			currentAngle += 18f;
-			yield return ws;
+			yield return null;
 		}
 
 		// Top Ring
@@ -138,27 +136,27 @@ public class RHGameController : MonoBehaviour
 		// 19-28
 		for(int ind = 0; ind < 10; ind++) 
 		{
-			GameObject g = Instantiate (yellowSpherePrefab, topSphereBottomPos, Quaternion.identity) as GameObject;
-			g.transform.RotateAround(topSphereCenter, -Vector3.forward, currentAngle);
+			GameObject sphere = Instantiate (yellowSpherePrefab, topSphereBottomPos, Quaternion.identity) as GameObject;
+			sphere.transform.RotateAround(topSphereCenter, -Vector3.forward, currentAngle);
 			// The fifth yellow sphere is also placed on the bottom ring, making the second shared
 			// position.
 			if (ind == 4) {
-				AddSpheretoList (g, true, true);
+				AddSpheretoList (sphere, true, true);
 			} else {
-				AddSpheretoList (g, false, true);
+				AddSpheretoList (sphere, false, true);
 			}
 			currentAngle += 18f;
-			yield return ws;
+			yield return null;
 		}
 
 		// Type2
 		for(int ind = 0; ind < 9; ind++) 
 		{
-			GameObject g = Instantiate (whiteSpherePrefab, topSphereBottomPos, Quaternion.identity) as GameObject;
-			g.transform.RotateAround(topSphereCenter, -Vector3.forward, currentAngle);
-			AddSpheretoList (g, false, true);
+			GameObject sphere = Instantiate (whiteSpherePrefab, topSphereBottomPos, Quaternion.identity) as GameObject;
+			sphere.transform.RotateAround(topSphereCenter, -Vector3.forward, currentAngle);
+			AddSpheretoList (sphere, false, true);
 			currentAngle += 18f;
-			yield return ws;
+			yield return null;
 		}
 		DumpDebugInfo ();
 	}
@@ -265,7 +263,7 @@ public class RHGameController : MonoBehaviour
 			// degrees at 60 degrees per second takes 0.3 seconds.
 			if (totalAngle + deltaRotation > angle)
 				deltaRotation = angle - totalAngle;
-			// Turns all 20 slots; the unfilled slot points at sphere 0.
+			// Turns all 20 slots of the ring.
 			for(int i = 0; i < 20; i++)
 			{
 				listOfAllSpheres [sphereList [i]].transform.RotateAround (position, rotationAxis, deltaRotation);

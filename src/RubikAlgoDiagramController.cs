@@ -23,9 +23,9 @@ public class RubikAlgoDiagramController : MonoBehaviour
         UpdateYellowStatus();
     }
 
-    public void SetYellowStatus(int ys)
+    public void SetYellowStatus(int yellowStatus)
     {
-        rubikYellowStatus = ys;
+        rubikYellowStatus = yellowStatus;
         UpdateYellowStatus();
     }
 
@@ -39,12 +39,12 @@ public class RubikAlgoDiagramController : MonoBehaviour
         }
 
 
-        int test = 0x000001;
+        int bitMask = 0x000001;
 
         // Only the low 21 bits are read; the indicator array needs at least 21 entries.
         for (int i = 0; i < 21; i++)
         {
-            if((rubikYellowStatus & (test << i)) == 0)
+            if((rubikYellowStatus & (bitMask << i)) == 0)
             {
                 rubikYellowIndicators[i].color = inActiveColor;
             }else

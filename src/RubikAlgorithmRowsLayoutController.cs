@@ -138,8 +138,8 @@ public class RubikAlgorithmRowsLayoutController : MonoBehaviour
         }
 
         // Page 2 skips 6 items; 7 items leave 1 row to show.
-        int numRowsInPage = currentPage * 3;
-        int remainingCategories = numCategories - numRowsInPage;
+        int firstIndexOnPage = currentPage * 3;
+        int remainingCategories = numCategories - firstIndexOnPage;
 
         if (remainingCategories > 3)
         {
@@ -161,11 +161,11 @@ public class RubikAlgorithmRowsLayoutController : MonoBehaviour
         {
             if (type == 0) // If categories
             {
-                rowControllers[i].SetAlgorithmCategory(catList[numRowsInPage + i]);
+                rowControllers[i].SetAlgorithmCategory(catList[firstIndexOnPage + i]);
             }
             else //if algos
             {
-                algoRowControllers[i].SetData(algoList[numRowsInPage + i]);
+                algoRowControllers[i].SetData(algoList[firstIndexOnPage + i]);
             }
         }
 

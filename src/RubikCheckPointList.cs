@@ -30,7 +30,7 @@ public class RubikCheckPointList : MonoBehaviour
     }
 
 
-    private void CreateRowForCheckPoint(RubikCubeUserCheckPoint s)
+    private void CreateRowForCheckPoint(RubikCubeUserCheckPoint checkPoint)
     {
         Vector3 scale = new Vector3 (1f, 1f, 1f);
         // The row is reparented under the container and its scale reset to 1 so layout scaling
@@ -40,17 +40,17 @@ public class RubikCheckPointList : MonoBehaviour
         newObj.GetComponent<RectTransform> ().localScale = scale;
         RubikRowController rc = newObj.GetComponent<RubikRowController>();
         RubikGameController gameController = RubikGameController.GetInstance ();
-        string statePath = gameController.GetRubikStatePath (s.GetRubikCubeStateName());
-        string screenShotPath = gameController.GetScreenShotPath (s.GetScreenShotName());
-        bool isPremium = false;
-        // A check point that has an online id is shown with the premium marker.
-        if (s.internetId != null) {
-            isPremium = true;
+        string statePath = gameController.GetRubikStatePath (checkPoint.GetRubikCubeStateName());
+        string screenShotPath = gameController.GetScreenShotPath (checkPoint.GetScreenShotName());
+        bool isCustomCube = false;
+        // A check point that has an internet id plays as a custom cube.
+        if (checkPoint.internetId != null) {
+            isCustomCube = true;
         }
-        RubikLevelInfo li = new RubikLevelInfo (0, s.checkPointName, 1000, true, string.Empty, false, statePath, true, false, isPremium, false, false, 0, 0, false);
+        RubikLevelInfo li = new RubikLevelInfo (0, checkPoint.checkPointName, 1000, true, string.Empty, false, statePath, true, false, isCustomCube, false, false, 0, 0, false);
         rc.SetLevelInfos (li);
         rc.SetRowImage (RubikCubeUtility.GetTextureFromFile (screenShotPath));
-        rc.SetCheckPointInfo (s);
+        rc.SetCheckPointInfo (checkPoint);
         rc.SetController(this);
         rc.SetUIController (uiController);
     }

@@ -32,10 +32,10 @@ public class RubikCheckPointUIController : MonoBehaviour
         controller.GetCheckPointWithId(idText);
     }
 
-    public void ShowRenameCheckPoint(RubikRowController cp)
+    public void ShowRenameCheckPoint(RubikRowController rowController)
     {
         renameCheckPointPanel.SetActive (true);
-        selectedRowController = cp;
+        selectedRowController = rowController;
         // Remembering the open panel lets the back key close it instead of leaving the screen.
         overlayView = renameCheckPointPanel;
     }

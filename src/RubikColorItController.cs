@@ -51,8 +51,7 @@ public class RubikColorItController : MonoBehaviour {
         Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
         RaycastHit hit;
         if( Physics.Raycast( ray, out hit, Mathf.Infinity, 8192)) {
-            Vector3 localHit = transform.InverseTransformPoint( hit.point );
-            localPosition = localHit;
+            localPosition = transform.InverseTransformPoint( hit.point );
             retVal = true;
         }
         else {
@@ -68,9 +67,9 @@ public class RubikColorItController : MonoBehaviour {
         return rubikCubeFaceMaterials[(int)color];
     }
 
-    public void ColorSelected(RubikCubeColors c)
+    public void ColorSelected(RubikCubeColors color)
     {
-        selectedColor = c;
+        selectedColor = color;
     }
 
     private void UpdateMeshRendererColor(Vector3 localHit, RubikCubeFaceController faceCon)

@@ -1,8 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// Empty behaviour holding no state; it can serve as a marker on the cube object.
-/// </summary>
 public class RubikColorItCubeController : MonoBehaviour
 {
     // Use this for initialization

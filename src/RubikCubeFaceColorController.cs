@@ -18,10 +18,10 @@ public class RubikCubeFaceColorController : MonoBehaviour {
 		UpdateFaceColor(colorMaterial);
 	}
 
-	void UpdateFaceColor(Material m){
+	void UpdateFaceColor(Material colorMaterial){
 		// Without a MeshRenderer the color is still stored; only the visible material is skipped.
 		if (meshRenderer != null) {
-			meshRenderer.material = m;
+			meshRenderer.material = colorMaterial;
 		}
 	}
 

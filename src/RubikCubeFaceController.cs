@@ -18,7 +18,7 @@ public class RubikCubeFaceController : MonoBehaviour
     void Start()
     {
         int size = rubikCubeFaceNames.GetLength(0);
-        rubikCubeFaces = new RubikCubeFaceColorController[6];
+        rubikCubeFaces = new RubikCubeFaceColorController[size];
         for (int i = 0; i < size; i++)
         {
             // Each child must be named exactly as listed; a missing child makes Find return null
@@ -29,9 +29,9 @@ public class RubikCubeFaceController : MonoBehaviour
         isStarted = true;
     }
 
-    public void UpdateFaceColor(RubikColorItCubeSide side, RubikCubeColors colorCode, Material color)
+    public void UpdateFaceColor(RubikColorItCubeSide side, RubikCubeColors colorCode, Material colorMaterial)
     {
-        rubikCubeFaces[(int)side].SetFaceColor(colorCode, color);
+        rubikCubeFaces[(int)side].SetFaceColor(colorCode, colorMaterial);
     }
 
     public RubikCubeColors[] GetFaceColors()

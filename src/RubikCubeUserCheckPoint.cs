@@ -50,15 +50,13 @@ public class RubikCubeUserCheckPoint {
 	
 	public string GetRubikCubeStateName()
 	{
-		string _rubikCubePath = rubikCubePath ;
-		return GetNameForStringPath(_rubikCubePath);
+		return GetNameForStringPath(rubikCubePath);
 	}
 	
 	
 	public string GetScreenShotName()
 	{
-		string _screenShotPath = screenShotPath ;
-		return GetNameForStringPath(_screenShotPath);
+		return GetNameForStringPath(screenShotPath);
 	}
 	
 	

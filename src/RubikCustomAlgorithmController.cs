@@ -47,18 +47,16 @@ public class RubikCustomAlgorithmController : MonoBehaviour {
 	}
 
 	public bool RubikAddCustomAlgorithm(string algorithm, string desc, RubikCustomAlgorithmCategory algoCat) {
-		RubikCustomAlgorithm r = new RubikCustomAlgorithm();
-		r.algorithm = algorithm;
-		r.desc = desc;
-		algoCat.algoList.Add(r);
+		RubikCustomAlgorithm newAlgorithm = new RubikCustomAlgorithm();
+		newAlgorithm.algorithm = algorithm;
+		newAlgorithm.desc = desc;
+		algoCat.algoList.Add(newAlgorithm);
 		SaveFile();
 		return(true);
 	}
 
 	RubikCustomAlgorithmCategoryList RestoreAllCustomAlgorithms() {
-		RubikCustomAlgorithmCategoryList rc = 
-		(RubikCustomAlgorithmCategoryList)RubikCubeUtility.ReadDataFromFile(customAlgorithmsPath);
-		return(rc); // returns null if file not found.
+		return (RubikCustomAlgorithmCategoryList)RubikCubeUtility.ReadDataFromFile(customAlgorithmsPath); // returns null if file not found.
 	}
 
 	public List<RubikCustomAlgorithmCategory> GetAllCategories() {

@@ -27,4 +27,3 @@ public class RubikTutorialInfo
         imageMapping = _imageMapping;
     }
 }
-
