@@ -26,7 +26,6 @@ namespace UnityEngine.UI {
                 }
                 return placeholderGraphic;
             }
-            set { placeholderGraphic = value; }
         }
     }
 }

@@ -188,7 +188,7 @@ namespace UnityEngine {
                 }
                 object y = e.Current;
                 if (y is IEnumerator inner && !(y is CustomYieldInstruction)) { c.stack.Push(inner); continue; }
-                c.waitFor = y is WaitForSeconds w ? (object)(Time.timeD + w.seconds) : y;
+                c.waitFor = y is WaitForSeconds w ? Time.timeD + w.seconds : y;
                 c.yieldFrame = frame;
                 return;
             }

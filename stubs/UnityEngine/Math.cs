@@ -107,7 +107,7 @@ namespace UnityEngine {
 
         public void ToAngleAxis(out float angle, out Vector3 axis) {
             Quaternion q = Normalize(this);
-            double w = Math.Clamp((double)q.w, -1.0, 1.0);
+            double w = Math.Clamp(q.w, -1.0, 1.0);
             angle = (float)(2.0 * Math.Acos(w) * Mathf.Rad2Deg);
             double s = Math.Sqrt(1.0 - w * w);
             axis = s < 1e-6 ? Vector3.right : new Vector3((float)(q.x / s), (float)(q.y / s), (float)(q.z / s));
@@ -148,7 +148,6 @@ namespace UnityEngine {
                 }
                 return new Vector3(Wrap(ex), Wrap(ey), Wrap(ez));
             }
-            set { this = Euler(value); }
         }
 
         static float Wrap(double rad) {
@@ -201,7 +200,7 @@ namespace UnityEngine {
         Vector3 dir;
         public Vector3 origin;
         public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; dir = direction.normalized; }
-        public Vector3 direction { get => dir; set => dir = value.normalized; }
+        public Vector3 direction => dir;
         public Vector3 GetPoint(float d) => origin + dir * d;
     }
 }

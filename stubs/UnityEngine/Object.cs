@@ -39,14 +39,12 @@ namespace UnityEngine {
         public int layer;
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
-        public GameObject(string name, params Type[] types) {
+        public GameObject(string name) {
             this.name = name;
             tr = new Transform();
             tr.go = this;
             components.Add(tr);
             Engine.objects.Add(this);
-            foreach (Type t in types) AddComponent(t);
         }
 
         public Transform transform => tr;
@@ -112,7 +110,6 @@ namespace UnityEngine {
         public Transform transform => go?.tr;
         public override string name { get => go.name; set => go.name = value; }
         public T GetComponent<T>() => go.GetComponent<T>();
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
     }
 
     public class Behaviour : Component {

@@ -58,12 +58,10 @@ namespace UnityEngine {
             }
             return any;
         }
-        public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
-            Raycast(ray, out _, maxDistance, layerMask);
     }
 
     public class Camera : Behaviour {
-        public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f;
+        public float fieldOfView = 60f, nearClipPlane = 0.3f;
         public RenderTexture targetTexture;
 
         public static Camera main {

@@ -22,7 +22,7 @@ namespace UnityEngine {
         public Vector3 localPosition { get => lp; set => lp = value; }
         public Quaternion localRotation { get => lr; set => lr = Quaternion.Normalize(value); }
         public Vector3 localScale { get => ls; set => ls = value; }
-        public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
+        public Vector3 localEulerAngles => lr.eulerAngles;
 
         public Vector3 position {
             get => parentTr == null ? lp : parentTr.TransformPoint(lp);
@@ -59,7 +59,7 @@ namespace UnityEngine {
             position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
         }
 
-        public Transform parent { get => parentTr; set => SetParent(value, true); }
+        public Transform parent => parentTr;
         public Transform root { get { Transform t = this; while (t.parentTr != null) t = t.parentTr; return t; } }
 
         public void SetParent(Transform p, bool worldPositionStays = true) {

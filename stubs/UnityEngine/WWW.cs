@@ -7,16 +7,13 @@ using System.Net.Http;
 namespace UnityEngine {
     public class WWW : CustomYieldInstruction {
         static readonly HttpClient client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false }) { Timeout = TimeSpan.FromSeconds(30) };
-        public string url { get; }
         public byte[] bytes { get; private set; } = new byte[0];
         public string error { get; private set; }
         public bool isDone => true;
-        public string text => System.Text.Encoding.UTF8.GetString(bytes);
         public override bool keepWaiting => !isDone;
 
         // The request is answered before the constructor returns, so a yield on it resumes on the next frame.
         public WWW(string url) {
-            this.url = url;
             try {
                 Uri u = new Uri(url);
                 if (u.IsFile) {
@@ -32,6 +29,5 @@ namespace UnityEngine {
                 error = e.Message;
             }
         }
-
     }
 }
