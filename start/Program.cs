@@ -48,36 +48,36 @@ public static class Commands {
     }
 
     public static void Run(string line) {
-        string[] w = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-        if (w.Length == 0 || w[0].StartsWith("#")) {
+        string[] words = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0 || words[0].StartsWith("#")) {
             return;
         }
         try {
-            Run(w, line);
+            Run(words, line);
         } catch (Exception e) when (e is FormatException || e is ArgumentException || e is InvalidCastException || e is OverflowException) {
             Console.WriteLine("error: bad argument in " + line.Trim());
         }
     }
 
-    static void Run(string[] w, string line) {
-        switch (w[0]) {
+    static void Run(string[] words, string line) {
+        switch (words[0]) {
             case "tap":
-                if (w.Length < 3) { Console.WriteLine("error: tap <object> <method> [argument]"); return; }
-                Tap(w[1], w[2], w.Length > 3 ? Rest(line, 3) : null);
+                if (words.Length < 3) { Console.WriteLine("error: tap <object> <method> [argument]"); return; }
+                Tap(words[1], words[2], words.Length > 3 ? Rest(line, 3) : null);
                 break;
             case "type":
-                if (w.Length < 2) { Console.WriteLine("error: type <object> <text>"); return; }
-                Type(w[1], w.Length > 2 ? Rest(line, 2) : "");
+                if (words.Length < 2) { Console.WriteLine("error: type <object> <text>"); return; }
+                Type(words[1], words.Length > 2 ? Rest(line, 2) : "");
                 break;
             case "drag":
-                if (w.Length < 5) { Console.WriteLine("error: drag <x1> <y1> <x2> <y2>"); return; }
-                Drag(F(w[1]), F(w[2]), F(w[3]), F(w[4]));
+                if (words.Length < 5) { Console.WriteLine("error: drag <x1> <y1> <x2> <y2>"); return; }
+                Drag(ParseFloat(words[1]), ParseFloat(words[2]), ParseFloat(words[3]), ParseFloat(words[4]));
                 break;
             case "pinch":
-                Pinch(w.Length > 1 && w[1] == "out");
+                Pinch(words.Length > 1 && words[1] == "out");
                 break;
             case "key":
-                if (w.Length < 2 || !Enum.TryParse(w[1], true, out KeyCode key)) { Console.WriteLine("error: key <KeyCode>"); return; }
+                if (words.Length < 2 || !Enum.TryParse(words[1], true, out KeyCode key)) { Console.WriteLine("error: key <KeyCode>"); return; }
                 Engine.PressKey(key);
                 Step();
                 break;
@@ -88,18 +88,18 @@ public static class Commands {
                 Step();
                 break;
             case "wait":
-                Engine.RunSeconds(w.Length > 1 ? F(w[1]) : 1f);
+                Engine.RunSeconds(words.Length > 1 ? ParseFloat(words[1]) : 1f);
                 break;
             case "screen":
-                if (w.Length > 1 && w[1] == "objects") ScreenObjects(); else Screen();
+                if (words.Length > 1 && words[1] == "objects") ScreenObjects(); else Screen();
                 break;
             default:
-                Console.WriteLine("error: unknown command " + w[0]);
+                Console.WriteLine("error: unknown command " + words[0]);
                 break;
         }
     }
 
-    static float F(string s) => float.Parse(s, inv);
+    static float ParseFloat(string s) => float.Parse(s, inv);
 
     static string Rest(string line, int words) {
         string s = line.Trim();

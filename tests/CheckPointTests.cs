@@ -9,7 +9,7 @@ using UnityEngine;
 using Xunit;
 
 public class CheckPointTests {
-    static string D(params string[] parts) => Path.Combine(new[] { Game.DataPath }.Concat(parts).ToArray());
+    static string DataFile(params string[] parts) => Path.Combine(new[] { Game.DataPath }.Concat(parts).ToArray());
     static object Read(string path) => RubikCubeUtility.ReadDataFromFile(path);
 
     /// <summary>Free play, one layer turned, then "Check point" from the game menu.</summary>
@@ -35,8 +35,8 @@ public class CheckPointTests {
         Assert.Equal("", Game.Run("tap RubikGamePlayController CheckPointRubikCube", "screen")); // the picture is taken without the UI
         Assert.Contains("flashScreenPanel: (white flash)", Game.Run("wait 0.03", "screen"));
         Assert.DoesNotContain("flash", Game.Run("wait 1", "screen"));
-        Assert.Equal("FreePlay0", ((RubikCubeUserCheckPoint)Read(D("RubikCheckPoints", "0FreePlay0.dat"))).checkPointName);
-        Texture2D png = RubikCubeUtility.GetTexture2DFromFile(D("RubikStateScreenShot", "0FreePlay0.png"));
+        Assert.Equal("FreePlay0", ((RubikCubeUserCheckPoint)Read(DataFile("RubikCheckPoints", "0FreePlay0.dat"))).checkPointName);
+        Texture2D png = RubikCubeUtility.GetTexture2DFromFile(DataFile("RubikStateScreenShot", "0FreePlay0.png"));
         Assert.Equal((160, 160), (png.width, png.height)); // a quarter of the 1280 high screen, halved
     }
 
@@ -82,11 +82,11 @@ public class CheckPointTests {
         Game.Run("tap RubikGamePlayController MainMenuPressed", "tap RubikGamePlayController CheckPointRubikCube", "wait 1");
         Game.Run("key Escape", "wait 1", "tap CheckPointsLevel RowSelected");
         Assert.DoesNotContain("No check points", Game.Run("tap CheckPoint_FreePlay0 DeleteTapped", "screen"));
-        Assert.False(new[] { D("RubikCubeStates", "FreePlay0.dat"), D("RubikCheckPoints", "0FreePlay0.dat"),
-                             D("RubikStateScreenShot", "0FreePlay0.png") }.Any(File.Exists));
+        Assert.False(new[] { DataFile("RubikCubeStates", "FreePlay0.dat"), DataFile("RubikCheckPoints", "0FreePlay0.dat"),
+                             DataFile("RubikStateScreenShot", "0FreePlay0.png") }.Any(File.Exists));
         Assert.Null(GameObject.Find("CheckPoint_FreePlay0"));
         Assert.Contains("No check points", Game.Run("tap CheckPoint_FreePlay1 DeleteTapped", "screen"));
-        Assert.Empty(Directory.GetFiles(D("RubikCheckPoints")));
+        Assert.Empty(Directory.GetFiles(DataFile("RubikCheckPoints")));
     }
 
     [Fact]
@@ -95,7 +95,7 @@ public class CheckPointTests {
         SaveFromFreePlay();
         string status = Line(Game.Screen(), "statusText");
         Assert.NotNull(status);
-        string saved = Stickers((RubikCubeState)Read(D("RubikCubeStates", "FreePlay0.dat")));
+        string saved = Stickers((RubikCubeState)Read(DataFile("RubikCubeStates", "FreePlay0.dat")));
         Assert.Equal(saved, CubeNow());
         Game.Run("drag 200 500 200 800");
         string freePlay = CubeNow();
@@ -121,11 +121,11 @@ public class CheckPointTests {
         string root = Path.Combine(Path.GetTempPath(), "cpserver-" + Guid.NewGuid().ToString("N"));
         foreach (string id in new[] { "42", "43" }) {
             Directory.CreateDirectory(Path.Combine(root, id));
-            File.Copy(D("RubikCubeStates", "FreePlay0.dat"), Path.Combine(root, id, "state.dat"));
-            File.Copy(D("Rubik3DCustomColors", "FreePlay0.dat"), Path.Combine(root, id, "colors.dat"));
-            File.Copy(D("RubikStateScreenShot", "0FreePlay0.png"), Path.Combine(root, id, "screenshot.png"));
+            File.Copy(DataFile("RubikCubeStates", "FreePlay0.dat"), Path.Combine(root, id, "state.dat"));
+            File.Copy(DataFile("Rubik3DCustomColors", "FreePlay0.dat"), Path.Combine(root, id, "colors.dat"));
+            File.Copy(DataFile("RubikStateScreenShot", "0FreePlay0.png"), Path.Combine(root, id, "screenshot.png"));
         }
-        File.Copy(D("RubikCheckPoints", "0FreePlay0.dat"), Path.Combine(root, "42", "checkpoint.dat"));
+        File.Copy(DataFile("RubikCheckPoints", "0FreePlay0.dat"), Path.Combine(root, "42", "checkpoint.dat"));
         Directory.CreateDirectory(Path.Combine(root, "7")); // an id with no files
 
         TcpListener free = new TcpListener(IPAddress.Loopback, 0);
@@ -143,7 +143,7 @@ public class CheckPointTests {
             Assert.Contains("getCPPanel: Check point id:", Game.Run("tap RubikCheckPointController GetCheckPointTapped", "screen"));
             Assert.Contains("No check points", Game.Run("type checkPointField 7", "tap RubikCheckPointUIController GetCheckPointTapped", "wait 0.5", "screen"));
             Assert.Equal(2, Application.loadedLevel);
-            Assert.Empty(Directory.GetFiles(D("RubikCheckPoints")));
+            Assert.Empty(Directory.GetFiles(DataFile("RubikCheckPoints")));
 
             Game.Run("type checkPointField 43", "tap RubikCheckPointUIController GetCheckPointTapped", "wait 0.5");
             Assert.Equal("43", GameObject.Find("CheckPoint_FreePlay0_43").GetComponent<RubikRowController>().levelNameText.text);

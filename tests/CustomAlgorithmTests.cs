@@ -1,4 +1,4 @@
-// Issue 12: the player's own algorithm lists in game play, as a user taps and types them.
+// The player's own algorithm lists in game play, as a user taps and types them.
 using System;
 using System.IO;
 using System.Linq;

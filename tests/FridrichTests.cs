@@ -11,7 +11,6 @@ public class FridrichTests {
         Game.Run("tap FridrichLevel RowSelected", "wait 1", "tap RubikFridriechController FridrichLevelSelected " + level);
     }
 
-
     /// <summary>Each side of the cube shows one colour.</summary>
     static bool Solved(RubikCubeColors[] shown) {
         return Enumerable.Range(0, 6).All(side => Enumerable.Range(0, shown.Length / 6)

@@ -1,4 +1,4 @@
-// Issue 5: free play and every cube type: shuffle, drag, undo, completion, state kept, timer and moves.
+// Free play and every cube type: shuffle, drag, undo, completion, state kept, timer and moves.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -8,7 +8,7 @@ using Xunit;
 public class PlayTests {
     static readonly string[] Types = { "Select2DCube", "Select3DCube", "Select4DCube", "Select5DCube", "Select311Slice",
         "Select511Slice", "SelectMirrorCube", "SelectMemoryCube", "SelectRubikHoley3D", "SelectPiraminx3D" };
-    const BindingFlags Own = BindingFlags.NonPublic | BindingFlags.Instance;
+    const BindingFlags NonPublicInstance = BindingFlags.NonPublic | BindingFlags.Instance;
     const string Tap = "tap RubikGamePlayController ";
 
     static RubikControllerBase Cube => Game.Get<RubikControllerBase>();
@@ -22,14 +22,14 @@ public class PlayTests {
     static bool Complete() => Game.Screen().Contains("statusText: Complete");
 
     // slot by slot: the cubie, its place and turn, and its stickers
-    static string State() => string.Join("\n", Cube.GetRubikCube().Select(t => t.name + R(t.localPosition) + R(t.localRotation * Vector3.forward)
-        + R(t.localRotation * Vector3.up) + string.Concat(t.GetComponent<RubikCubeIdentifier>().rubikDetails.Select(d => " " + d.color + d.orientation))));
+    static string State() => string.Join("\n", Cube.GetRubikCube().Select(t => t.name + Rounded(t.localPosition) + Rounded(t.localRotation * Vector3.forward)
+        + Rounded(t.localRotation * Vector3.up) + string.Concat(t.GetComponent<RubikCubeIdentifier>().rubikDetails.Select(d => " " + d.color + d.orientation))));
 
-    static string R(Vector3 v) => " " + Mathf.RoundToInt(v.x * 10) + "," + Mathf.RoundToInt(v.y * 10) + "," + Mathf.RoundToInt(v.z * 10);
+    static string Rounded(Vector3 v) => " " + Mathf.RoundToInt(v.x * 10) + "," + Mathf.RoundToInt(v.y * 10) + "," + Mathf.RoundToInt(v.z * 10);
 
     // a layer turn by the cube's own turn routine (which drags, shuffles and undo start), to its end
     static void Turn(int group, bool ccw) {
-        typeof(RubikControllerBase).GetMethod("RotateRubikGroup", Own).Invoke(Cube, new object[] { group, ccw, false, false, true });
+        typeof(RubikControllerBase).GetMethod("RotateRubikGroup", NonPublicInstance).Invoke(Cube, new object[] { group, ccw, false, false, true });
         while (Cube.IsRubikCubeMoving()) Engine.Frame();
     }
 
@@ -40,16 +40,16 @@ public class PlayTests {
 
     // the three agree: each slot's cubie is at the slot's place, each label names the way its sticker now faces
     static void Agree(Vector3[] places, RubikCubeOrientations[][] labels) {
-        Vector3[] n = Cube is RubikCubePyraminx3DController ? Pyraminx : Cuboid;
+        Vector3[] normals = Cube is RubikCubePyraminx3DController ? Pyraminx : Cuboid;
         Transform[] cubies = Cube.GetRubikCube();
         for (int i = 0; i < cubies.Length; i++) {
             RubikCubeDetails[] d = cubies[i].GetComponent<RubikCubeIdentifier>().rubikDetails;
-            Assert.Equal(R(places[i]), R(cubies[i].localPosition));
-            for (int j = 0; j < d.Length; j++) Assert.Equal(R(n[(int)d[j].orientation]), R(cubies[i].localRotation * n[(int)labels[int.Parse(cubies[i].name.Substring(9)) - 1][j]]));
+            Assert.Equal(Rounded(places[i]), Rounded(cubies[i].localPosition));
+            for (int j = 0; j < d.Length; j++) Assert.Equal(Rounded(normals[(int)d[j].orientation]), Rounded(cubies[i].localRotation * normals[(int)labels[int.Parse(cubies[i].name.Substring(9)) - 1][j]]));
         }
     }
 
-    static int Groups() => ((int[][])typeof(RubikControllerBase).GetField("rotationGroups", Own).GetValue(Cube)).Length;
+    static int Groups() => ((int[][])typeof(RubikControllerBase).GetField("rotationGroups", NonPublicInstance).GetValue(Cube)).Length;
 
     // runs frames, counting the layer turns that start
     static int CountTurns(float seconds) {
@@ -74,7 +74,7 @@ public class PlayTests {
         Assert.InRange(CountTurns(5), 0, 1);   // one more when tapped in the pause before a turn
         Game.Run(Tap + "RubikCubeFaceRotation R", Tap + "ShuffleTapped");   // the shuffle waits for the turn under way
         Assert.Equal(21, CountTurns(15));
-        Assert.Equal(27, Cube.GetRubikCube().Select(t => R(t.localPosition)).Distinct().Count());
+        Assert.Equal(27, Cube.GetRubikCube().Select(t => Rounded(t.localPosition)).Distinct().Count());
     }
 
     // from the centre sticker of each face in sight, along each of its axes: that centre ends on the face dragged to
@@ -95,10 +95,10 @@ public class PlayTests {
     [Fact]
     public void DragOffTheCubeTurnsTheWholeCubeAndNoLayer() {
         Enter();
-        string state = State(), up = R(Cube.transform.up);
+        string state = State(), up = Rounded(Cube.transform.up);
         Assert.Contains("Moves: 0", Game.Run("drag 100 300 300 300", "screen"));
         Assert.Equal(state, State());
-        Assert.NotEqual(up, R(Cube.transform.up));
+        Assert.NotEqual(up, Rounded(Cube.transform.up));
     }
 
     [Fact]

@@ -1,4 +1,4 @@
-// Issue 14: the two-ring sphere puzzle (scene 4), read through the sphere positions of `screen objects`.
+// The two-ring sphere puzzle (scene 4), read through the sphere positions of `screen objects`.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -19,9 +19,9 @@ public class RingPuzzleTests {
     /// <summary>Each drawn sphere: its colour and world x, y, in the order they were made.</summary>
     static List<(string colour, Vector2 at)> Spheres() => Game.Run("screen objects").Split('\n')
         .Select(l => Regex.Match(l, @"^(\w+)Sphere\(Clone\): \(([-\d.]+), ([-\d.]+),")).Where(m => m.Success)
-        .Select(m => (m.Groups[1].Value, new Vector2(F(m.Groups[2].Value), F(m.Groups[3].Value)))).ToList();
+        .Select(m => (m.Groups[1].Value, new Vector2(ParseFloat(m.Groups[2].Value), ParseFloat(m.Groups[3].Value)))).ToList();
 
-    static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+    static float ParseFloat(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
     static bool On(Vector2 p, Vector2 centre) => Math.Abs((p - centre).magnitude - 10f) < 0.05f;
 
@@ -45,8 +45,8 @@ public class RingPuzzleTests {
         Assert.Equal("Blue 9, Red 10, White 11, Yellow 10", string.Join(", ", s.GroupBy(x => x.colour).OrderBy(g => g.Key).Select(g => g.Key + " " + g.Count())));
         Assert.Equal(20, s.Count(x => On(x.at, Bottom)));
         Assert.Equal(20, s.Count(x => On(x.at, Top)));
-        Assert.Equal(new Vector2(0f, -7.07f), s.First(x => x.colour == "White").at); // the centres
-        Assert.Equal(new Vector2(0f, 7.07f), s.Where(x => x.colour == "White").ElementAt(1).at);
+        Assert.Equal(Bottom, s.First(x => x.colour == "White").at); // the centres
+        Assert.Equal(Top, s.Where(x => x.colour == "White").ElementAt(1).at);
         var red5 = s.Where(x => x.colour == "Red").ElementAt(4).at;
         var yellow5 = s.Where(x => x.colour == "Yellow").ElementAt(4).at;
         Assert.True(On(red5, Bottom) && On(red5, Top) && On(yellow5, Bottom) && On(yellow5, Top));

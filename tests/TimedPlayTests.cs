@@ -1,4 +1,4 @@
-// Issue 8: timed play, best times, Google Play sign-in and leaderboards, sharing.
+// Timed play, best times, Google Play sign-in and leaderboards, sharing.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,4 +1,4 @@
-// Stand-in for the Google Play services Java bindings that the first commit's plug-in files name but nothing calls: empty.
+// Stand-in for the Google Play services Java bindings that the game's plug-in files name but nothing calls: empty.
 namespace Com.Google.Android.Gms.Common.Api {
     public class PendingResult<R> {
     }

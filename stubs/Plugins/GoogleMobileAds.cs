@@ -1,4 +1,4 @@
-// Stand-in for the Google Mobile Ads types that the first commit's plug-in files name but nothing calls: empty.
+// Stand-in for the Google Mobile Ads types that the game's plug-in files name but nothing calls: empty.
 using System;
 
 namespace GoogleMobileAds.Api {

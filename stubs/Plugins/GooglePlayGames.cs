@@ -1,4 +1,4 @@
-// Stand-in for the Google Play Games plug-in types that the first commit's plug-in files name but nothing calls: empty.
+// Stand-in for the Google Play Games plug-in types that the game's plug-in files name but nothing calls: empty.
 namespace GooglePlayGames.BasicApi {
     public struct PlayGamesClientConfiguration {
     }
