@@ -5,4 +5,3 @@ public class RubikCubeDynamicInfo
     public Transform rubikTransform;
     public RubikCubeIdentifier rubikIdentifier;
 }
-
